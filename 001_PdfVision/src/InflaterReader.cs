@@ -1,0 +1,151 @@
+using System.IO;
+
+/// <summary>
+/// BinaryReader that feeds InnerStream through InflaterState in BufferSize chunks. nowrap, set by
+/// the constructor used, picks bhl or bhj in ReadData.
+/// </summary>
+internal sealed class InflaterReader : BinaryReader
+{
+	public InflaterReader(Stream stream) : base(stream)
+	{
+		this.ResetBuffer();
+		this.InnerStream = stream;
+		this.Inflater.bhi();
+		this.nowrap = false;
+		this.Inflater.bgu = this.inputBuffer;
+		this.Inflater.bgv = 0;
+		this.Inflater.bgw = 0;
+	}
+
+	public InflaterReader(Stream stream, int iSizeData) : base(stream)
+	{
+		this.ResetBuffer();
+		this.InnerStream = stream;
+		this.Inflater.bhk(iSizeData);
+		this.nowrap = true;
+		this.Inflater.bgu = this.inputBuffer;
+		this.Inflater.bgv = 0;
+		this.Inflater.bgw = 0;
+	}
+
+	internal void ResetBuffer()
+	{
+		this.Offset = 0;
+		this.inputBuffer = new byte[this.BufferSize];
+	}
+
+	public int ReadPosition()
+	{
+		return this.Offset;
+	}
+
+	public void ReadPosition(int value)
+	{
+		this.Offset = value;
+	}
+
+	public long TotalBytesIn()
+	{
+		return this.Inflater.bgx;
+	}
+
+	public long TotalBytesOut()
+	{
+		return this.Inflater.bhb;
+	}
+
+	public override int Read()
+	{
+		if (this.ReadData(this.SingleByte, 0, 1) == -1)
+		{
+			return -1;
+		}
+		return (int)(this.SingleByte[0] & byte.MaxValue);
+	}
+
+	public int ReadData(byte[] buffer, int offset, int count)
+	{
+		if (count == 0)
+		{
+			return 0;
+		}
+		this.Inflater.bgy = buffer;
+		this.Inflater.bgz = offset;
+		this.Inflater.bha = count;
+		int status;
+		do
+		{
+			// Refill only when bgw reaches 0 and input isn't exhausted. A -1 from ReadStream marks
+			// the end of input.
+			if (this.Inflater.bgw == 0 && !this.EndOfInput)
+			{
+				this.Inflater.bgv = 0;
+				this.Inflater.bgw = NumericConversions.ReadStream(this.InnerStream, this.inputBuffer, 0, this.BufferSize);
+				if (this.Inflater.bgw == -1)
+				{
+					this.Inflater.bgw = 0;
+					this.EndOfInput = true;
+				}
+			}
+			if (this.nowrap)
+			{
+				status = this.Inflater.bhl(this.Offset);
+			}
+			else
+			{
+				status = this.Inflater.bhj(this.Offset);
+			}
+			// At end of input, status -5 or no bytes produced gives -1 rather than 0.
+			if (this.EndOfInput && status == -5)
+			{
+				return -1;
+			}
+			if (status != 0 && status != 1)
+			{
+				throw new InflateException((this.nowrap ? StringTable.cgp(-485973440) : StringTable.cgp(-485973321)) + StringTable.cgp(-485973415) + this.Inflater.bhc);
+			}
+			if (this.EndOfInput && this.Inflater.bha == count)
+			{
+				return -1;
+			}
+		}
+		while (this.Inflater.bha == count && status == 0);
+		return count - this.Inflater.bha;
+	}
+
+	/// <summary>
+	/// This reads at most 512 raw bytes from BaseStream, not inflated output, and returns how many
+	/// were read.
+	/// </summary>
+	public long SkipBytes(long byteCount)
+	{
+		int size = 0x200;
+		if (byteCount < (long)size)
+		{
+			size = (int)byteCount;
+		}
+		byte[] buffer = new byte[size];
+		return (long)NumericConversions.ReadStream(this.BaseStream, buffer, 0, buffer.Length);
+	}
+
+	public override void Close()
+	{
+		this.InnerStream.Close();
+	}
+
+	protected int Offset;
+
+	protected byte[] inputBuffer;
+
+	protected bool nowrap;
+
+	internal Stream InnerStream;
+
+	internal bool EndOfInput;
+
+	protected InflaterState Inflater = new InflaterState();
+
+	protected int BufferSize = 0x200;
+
+	protected byte[] SingleByte = new byte[1];
+}

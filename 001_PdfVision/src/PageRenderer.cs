@@ -1,0 +1,93 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using SautinSoft.PdfVision;
+
+/// <summary>
+/// Converts a page and writes the layout of converted image pages to OutputLog. The constructor
+/// logs the header section immediately.
+/// </summary>
+internal sealed class PageRenderer : PdfPartBase
+{
+	private ArrayList elements;
+	private PageLayout pageLayout;
+	private LayoutState layoutState;
+	private TextFlowList textFlows;
+	private ElementRegistry elementRegistry;
+	private ElementCollection elementCollection;
+	public SummarySection Output;
+	public PageRenderer(RenderContext context, ArrayList elementList, PageLayout layout, LayoutState state, TextFlowList flows, ElementRegistry registry, ElementCollection collection)
+		: base(context)
+	{
+		pageLayout = layout;
+		layoutState = state;
+		textFlows = flows;
+		elementRegistry = registry;
+		elementCollection = collection;
+		Output = new SummarySection(context);
+		elements = elementList;
+		OutputLog.byq(StringTable.cgp(-485969865));
+		LogHeaderInfo(context);
+	}
+	public void LogOutputInfo(RenderContext context)
+	{
+		OutputLog.byq(StringTable.cgp(-485967910));
+		OutputLog.byq(Output.akx());
+		OutputLog.byq(StringTable.cgp(-485966875));
+	}
+	private void LogHeaderInfo(RenderContext context)
+	{
+		OutputLog.byq(StringTable.cgp(-485967893));
+		OutputLog.byq(context.bqx(RunState.Header).akx());
+		OutputLog.byq(StringTable.cgp(-485966875));
+	}
+	public void LogPageSize(double width, double height)
+	{
+		OutputLog.byq(StringTable.cgp(-485967878));
+		// CultureInfo(string.Empty) is the invariant culture, so the number format does not depend
+		// on the machine locale.
+		OutputLog.byq(width.ToString(StringTable.cgp(-485972825), new CultureInfo(string.Empty)));
+		OutputLog.byq(StringTable.cgp(-485958174));
+		OutputLog.byq(height.ToString(StringTable.cgp(-485972825), new CultureInfo(string.Empty)));
+		OutputLog.byq(StringTable.cgp(-485968000));
+	}
+	public void LogDocumentInfo(RenderContext context)
+	{
+		OutputLog.byq(StringTable.cgp(-485967975));
+		OutputLog.byq(context.bqx(RunState.Document).akx());
+		OutputLog.byq(StringTable.cgp(-485966875));
+	}
+	public int Convert(RenderContext context, PageContent page, int pageIndex, ImageToPdfOptions options)
+	{
+		int result = page.ly(context, elements, textFlows, elementRegistry, elementCollection, pageLayout, layoutState, pageIndex, options);
+		// Detail is read from the page after conversion, so it reflects this call.
+		Output.Detail = page.lv;
+		return result;
+	}
+	public void MergePages(RenderContext context)
+	{
+		int count = layoutState.Nodes.Count;
+		// With at most one node there is nothing to merge.
+		if (count <= 1)
+		{
+			return;
+		}
+		OutputLog.byq(StringTable.cgp(-485967957));
+		// Node 0 is skipped, and every later node is logged as an image region.
+		for (int i = 1; i < count; i++)
+		{
+			PageNumberEntry entry = (PageNumberEntry)layoutState.Nodes[i];
+			ImageRegion region = new ImageRegion(context, layoutState);
+			region.om(entry.scale, entry.height, entry.width, entry.height - entry.shift);
+			region.om(entry.text);
+			OutputLog.byq(region.akx());
+			OutputLog.byq(StringTable.cgp(-485958174));
+		}
+		// Removes the first count - 1 nodes, leaving only the former last node.
+		for (int j = 1; j < count; j++)
+		{
+			layoutState.Nodes.RemoveAt(0);
+		}
+		OutputLog.byq(StringTable.cgp(-485967940));
+	}
+}
