@@ -18,7 +18,7 @@ internal sealed partial class BlockDecoder : DecoderBase
 
     internal string Label;
 
-    internal Input.ByteSink Target;
+    internal ByteSink Target;
 
     private Table table;
 

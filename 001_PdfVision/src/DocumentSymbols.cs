@@ -13,7 +13,7 @@ internal sealed class PdfPageBuilder : PdfPartBase
     private TextFlowList textFlowList;
     private ElementRegistry elementRegistry;
     private ElementCollection elementCollection;
-    private jp pdfObjectData;
+    private FlowListWriter pdfObjectData;
     private string outputPath;
 
     public PdfPageBuilder(RenderContext log, ImageToPdfOptions options, string outputPath) : base(log)
@@ -28,11 +28,11 @@ internal sealed class PdfPageBuilder : PdfPartBase
         this.elementRegistry = new ElementRegistry();
 
         this.elementCollection = new ElementCollection(log);
-        this.pdfObjectData = new jp(log);
+        this.pdfObjectData = new FlowListWriter(log);
 
-        OutputLog.byq("Constructing of the PdfDocument in PR.PdfDocumentClass");
+        OutputLog.AppendString("Constructing of the PdfDocument in PR.PdfDocumentClass");
 
-        akr = RunState.Ready;
+        State = RunState.Ready;
     }
 
     public ImageToPdfOptions GetOptions()
@@ -100,9 +100,9 @@ internal sealed class PdfPageBuilder : PdfPartBase
 
         // Font entries and collected elements are handed on only after every page has been built,
         // so they include anything the pages added.
-        this.pdfObjectData.cjq(this.textFlowList);
+        this.pdfObjectData.WriteElements(this.textFlowList);
 
-        this.pdfObjectData.cjq(this.elementCollection);
+        this.pdfObjectData.WriteItems(this.elementCollection);
     }
 
     public void WriteLineToFile(string what_add, string where_add)
@@ -122,27 +122,27 @@ internal sealed class PdfPageBuilder : PdfPartBase
         PageContent content = new PageContent();
         PageRenderer renderer = new PageRenderer(log, lines, this.pageSetup, this.layoutState, this.textFlowList, this.elementRegistry, this.elementCollection);
 
-        renderer.bzf(log);
-        renderer.bzd(log);
+        renderer.LogDocumentInfo(log);
+        renderer.LogOutputInfo(log);
 
-        ret = renderer.bzd(log, content, lineIndex, GetOptions());
-        renderer.bzd(this.pageSetup.wr, this.pageSetup.ws);
+        ret = renderer.Convert(log, content, lineIndex, GetOptions());
+        renderer.LogPageSize(this.pageSetup.PageWidth, this.pageSetup.PageHeight);
 
         // One step per 35 units of page width; for a width of 612 this gives 17, so the notice
         // scale is 1 + 0.2 * 17 = 4.4 and the shift is -(1 + 0.9 * 17) = -16.3.
-        int footnoteNumber = ((int)this.pageSetup.wr / 35);
+        int footnoteNumber = ((int)this.pageSetup.PageWidth / 35);
 
-        FileProbe.FileCheckResult check = FileProbe.cfm(GetOutputPath());
+        FileCheckResult check = FileProbe.GetLicenseStatus(GetOutputPath());
 
         string probeInfo, leader, markText;
-        FileProbe.cfm(out probeInfo, out leader, out markText);
+        FileProbe.GetLicenseInfo(out probeInfo, out leader, out markText);
 
         var t = "" + leader + "";
         string lineSpacingStr = "";
 
         // The notice entry is queued only when the output file check fails; a valid check adds
         // nothing to the layout state.
-        if (check != FileProbe.FileCheckResult.Valid)
+        if (check != FileCheckResult.Full)
         {
             PageNumberEntry tmpLine = new PageNumberEntry();
             tmpLine.index = 5;
@@ -150,14 +150,14 @@ internal sealed class PdfPageBuilder : PdfPartBase
             tmpLine.height = 1.0f + 0.1f * footnoteNumber;
             tmpLine.width = 1 + 17 * footnoteNumber;
             tmpLine.shift = -(1.0f + 0.9f * footnoteNumber);
-            tmpLine.text.byq(markText);
-            this.layoutState.bzz.Add(tmpLine);
+            tmpLine.text.AppendString(markText);
+            this.layoutState.Nodes.Add(tmpLine);
         }
 
         // The counter goes up once per built page, whether or not the check passed.
-        this.pageSetup.wm++;
+        this.pageSetup.Flags++;
 
-        if (check != FileProbe.FileCheckResult.Valid)
+        if (check != FileCheckResult.Full)
         {
             // A result of 2 marks the last page, which gets one extra block before the closing
             // one.
@@ -165,20 +165,20 @@ internal sealed class PdfPageBuilder : PdfPartBase
             {
                 // Numbers use the invariant culture and at most three decimals, so a decimal comma
                 // from the host locale never reaches the output.
-                content.lv.byq("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 1.5f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
-                content.lv.byq("" + t + "");
+                content.lv.AppendString("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 1.5f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
+                content.lv.AppendString("" + t + "");
 
-                content.lv.byq("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
-                content.lv.byq("" + lineSpacingStr + "");
+                content.lv.AppendString("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
+                content.lv.AppendString("" + lineSpacingStr + "");
             }
             else
             {
-                content.lv.byq("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
-                content.lv.byq("" + lineSpacingStr + "");
+                content.lv.AppendString("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
+                content.lv.AppendString("" + lineSpacingStr + "");
             }
         }
 
-        renderer.bzg(log);
+        renderer.MergePages(log);
 
         // Each renderer is kept so page numbers can be added after the total page count is known.
         this.pages.Add(renderer);
@@ -188,35 +188,35 @@ internal sealed class PdfPageBuilder : PdfPartBase
 
     public void AddPageNumbers(ImageToPdfOptions options)
     {
-        OutputLog.byq("pdf page numbering");
+        OutputLog.AppendString("pdf page numbering");
         // Runs only after BuildPages, since {totalPages} is taken from the pages already
         // collected.
         for (int p = 0; p < this.pages.Count; p++)
         {
-            OutputLog.byq("");
-            OutputLog.byq(((PageRenderer)this.pages[p]).akx());
+            OutputLog.AppendString("");
+            OutputLog.AppendString(((PageRenderer)this.pages[p]).GetReference());
 
             if (!string.IsNullOrEmpty(options.PageNumbering.PageNumbersInTop))
             {
                 // The top line sits below the page top by the value from dkn, converted to pixels,
                 // plus one font size, so the text baseline stays inside the page.
-                TextBuilder textPageNumbers = CreatePageNumberText(options.PageNumbering.PageNumbersInTop, this.pageSetup.wn, this.pageSetup.ws - LengthUnitConverter.cum(options.dkn(), LengthUnit.Pixel) - options.PageNumbering.FontSize, this.pageSetup, options, p, true);
+                TextBuilder textPageNumbers = CreatePageNumberText(options.PageNumbering.PageNumbersInTop, this.pageSetup.LeftMargin, this.pageSetup.PageHeight - LengthUnitConverter.FromPoint(options.GetVerticalSpacing(), LengthUnit.Pixel) - options.PageNumbering.FontSize, this.pageSetup, options, p, true);
 
-                ((PageRenderer)this.pages[p]).bzc.bhn.byq(textPageNumbers);
+                ((PageRenderer)this.pages[p]).Output.Detail.AppendBuffer(textPageNumbers);
             }
 
             if (!string.IsNullOrEmpty(options.PageNumbering.PageNumbersInBottom))
             {
                 // The bottom line uses the same converted value as its y, measured up from the
                 // page bottom.
-                TextBuilder textPageNumbers = CreatePageNumberText(options.PageNumbering.PageNumbersInBottom, this.pageSetup.wn, LengthUnitConverter.cum(options.dkn(), LengthUnit.Pixel), this.pageSetup, options, p, false);
-                ((PageRenderer)this.pages[p]).bzc.bhn.byq(textPageNumbers);
+                TextBuilder textPageNumbers = CreatePageNumberText(options.PageNumbering.PageNumbersInBottom, this.pageSetup.LeftMargin, LengthUnitConverter.FromPoint(options.GetVerticalSpacing(), LengthUnit.Pixel), this.pageSetup, options, p, false);
+                ((PageRenderer)this.pages[p]).Output.Detail.AppendBuffer(textPageNumbers);
             }
 
-            ((PageRenderer)this.pages[p]).bzc.bho();
+            ((PageRenderer)this.pages[p]).Output.AppendTotals();
         }
 
-        OutputLog.byq("");
+        OutputLog.AppendString("");
     }
 
     public TextBuilder CreatePageNumberText(string textPageNumbers, double left, double y, PageLayout pageSetup, ImageToPdfOptions options, int p, bool top)
@@ -236,35 +236,35 @@ internal sealed class PdfPageBuilder : PdfPartBase
             {
                 // The offset is taken relative to the left margin, because the left margin is
                 // added back when the position is written.
-                offset = ((pageSetup.wr) / 2) - (textWidth / 2) - (pageSetup.wn);
+                offset = ((pageSetup.PageWidth) / 2) - (textWidth / 2) - (pageSetup.LeftMargin);
             }
             else if (options.PageNumbering.Aligment == HorizontalAlignment.Right)
             {
-                offset = (pageSetup.wr) - (pageSetup.wo) - (pageSetup.wn) - textWidth;
+                offset = (pageSetup.PageWidth) - (pageSetup.RightMargin) - (pageSetup.LeftMargin) - textWidth;
             }
         }
 
         TextBuilder content = new TextBuilder();
-        content.byq("");
+        content.AppendString("");
         // Colour channels from 0 to 255 are scaled to the 0 to 1 range; for example, 255 gives 1
         // and 128 gives 0.502.
-        content.byq((options.PageNumbering.FontColor.Red / 255f).ToString("0.###", new System.Globalization.CultureInfo("")));
-        content.byq("");
-        content.byq((options.PageNumbering.FontColor.Green / 255f).ToString("0.###", new System.Globalization.CultureInfo("")));
-        content.byq("");
-        content.byq((options.PageNumbering.FontColor.Blue / 255f).ToString("0.###", new System.Globalization.CultureInfo("")));
-        content.byq("");
-        content.byq("");
-        content.byq(options.PageNumbering.FontSize.ToString("0.###", new System.Globalization.CultureInfo("")));
-        content.byq("");
-        content.byq("");
-        content.byq((left + offset).ToString("0.###", new System.Globalization.CultureInfo("")));
-        content.byq("");
-        content.byq(y.ToString("0.###", new System.Globalization.CultureInfo("")));
-        content.byq("");
-        content.byq(text);
-        content.byq("");
-        content.byq("");
+        content.AppendString((options.PageNumbering.FontColor.Red / 255f).ToString("0.###", new System.Globalization.CultureInfo("")));
+        content.AppendString("");
+        content.AppendString((options.PageNumbering.FontColor.Green / 255f).ToString("0.###", new System.Globalization.CultureInfo("")));
+        content.AppendString("");
+        content.AppendString((options.PageNumbering.FontColor.Blue / 255f).ToString("0.###", new System.Globalization.CultureInfo("")));
+        content.AppendString("");
+        content.AppendString("");
+        content.AppendString(options.PageNumbering.FontSize.ToString("0.###", new System.Globalization.CultureInfo("")));
+        content.AppendString("");
+        content.AppendString("");
+        content.AppendString((left + offset).ToString("0.###", new System.Globalization.CultureInfo("")));
+        content.AppendString("");
+        content.AppendString(y.ToString("0.###", new System.Globalization.CultureInfo("")));
+        content.AppendString("");
+        content.AppendString(text);
+        content.AppendString("");
+        content.AppendString("");
 
         return content;
     }
@@ -282,9 +282,9 @@ internal sealed class PdfPageBuilder : PdfPartBase
 
     public void LogPageCount()
     {
-        OutputLog.byq("\r\n*************** PDF END-OF-FILE ***************");
-        OutputLog.byq(this.pages.Count.ToString());
-        OutputLog.byq("\r\n\r\n");
+        OutputLog.AppendString("\r\n*************** PDF END-OF-FILE ***************");
+        OutputLog.AppendString(this.pages.Count.ToString());
+        OutputLog.AppendString("\r\n\r\n");
     }
 
     private float getCharSize(byte c, string fontName)
@@ -359,9 +359,9 @@ internal sealed class PdfPageBuilder : PdfPartBase
         if (!string.IsNullOrEmpty(GetOptions().PageNumbering.PageNumbersInTop) || !string.IsNullOrEmpty(GetOptions().PageNumbering.PageNumbersInBottom))
         {
             TextBuilder sb_PageNumbersFontPart = new TextBuilder(20);
-            sb_PageNumbersFontPart.byq(GetOptions().PageNumbering.GetFontName());
+            sb_PageNumbersFontPart.AppendString(GetOptions().PageNumbering.GetFontName());
             textFlows.AddItem(log, 0, sb_PageNumbersFontPart);
-            sb_PageNumbersFontPart.byq();
+            sb_PageNumbersFontPart.Clear();
 
             // Both margins are reset to 10 before widths are added, so repeated builds do not keep
             // growing them.
@@ -389,26 +389,26 @@ internal sealed class PdfPageBuilder : PdfPartBase
             }
         }
 
-        this.pageSetup.wn = GetOptions().PageSetup.PageMargins.Left;
-        this.pageSetup.wo = GetOptions().PageSetup.PageMargins.Right;
-        this.pageSetup.wp = GetOptions().PageSetup.PageMargins.Top;
-        this.pageSetup.wq = GetOptions().PageSetup.PageMargins.Bottom;
+        this.pageSetup.LeftMargin = GetOptions().PageSetup.PageMargins.Left;
+        this.pageSetup.RightMargin = GetOptions().PageSetup.PageMargins.Right;
+        this.pageSetup.TopMargin = GetOptions().PageSetup.PageMargins.Top;
+        this.pageSetup.BottomMargin = GetOptions().PageSetup.PageMargins.Bottom;
 
         // With Auto paper the width and height already held by the layout are kept, and only the
         // margins are replaced.
         if (GetOptions().PageSetup.PaperType != PaperType.Auto)
         {
-            this.pageSetup.wr = GetOptions().PageSetup.PageWidth;
-            this.pageSetup.ws = GetOptions().PageSetup.PageHeight;
+            this.pageSetup.PageWidth = GetOptions().PageSetup.PageWidth;
+            this.pageSetup.PageHeight = GetOptions().PageSetup.PageHeight;
         }
 
         // The usable area is the page minus its margins; for example, 612 - 72 - 72 = 468.
-        this.pageSetup.wt = (this.pageSetup.wr - this.pageSetup.wo - this.pageSetup.wn);
-        this.pageSetup.wu = (this.pageSetup.ws) - (this.pageSetup.wp) - (this.pageSetup.wq);
+        this.pageSetup.ContentWidth = (this.pageSetup.PageWidth - this.pageSetup.RightMargin - this.pageSetup.LeftMargin);
+        this.pageSetup.ContentHeight = (this.pageSetup.PageHeight) - (this.pageSetup.TopMargin) - (this.pageSetup.BottomMargin);
 
         // The start point is the top-left corner of the usable area.
-        this.pageSetup.wk = this.pageSetup.wn;
-        this.pageSetup.wl = this.pageSetup.ws - this.pageSetup.wp;
+        this.pageSetup.Reserved1 = this.pageSetup.LeftMargin;
+        this.pageSetup.Reserved2 = this.pageSetup.PageHeight - this.pageSetup.TopMargin;
     }
 }
 
@@ -425,13 +425,13 @@ internal sealed class TextFlowList
     {
         TextFlowItem newPart = new TextFlowItem(log, ind, sb, 0, 0);
 
-        newPart.cbp(this.items.Count);
-        newPart.cbq();
-        newPart.cbr();
+        newPart.SetDepth(this.items.Count);
+        newPart.AppendDepth();
+        newPart.AppendBuffer();
 
-        if (newPart.cbm.dis("") == -1 && newPart.cbm.dis("") == -1)
+        if (newPart.Buffer.IndexOfIgnoreCase("") == -1 && newPart.Buffer.IndexOfIgnoreCase("") == -1)
         {
-            newPart.cbs();
+            newPart.AppendEnd();
         }
 
         this.items.Add(newPart);
@@ -446,11 +446,11 @@ internal sealed class TextFlowList
             --i;
             // Searches from the newest item for one whose three sizes match the current tops of
             // the state stacks; the stacks must not be empty.
-            if (((TextFlowItem)this.items[i]).cbj == ((Measure)state.bzq[state.bzq.Count - 1]).Height)
+            if (((TextFlowItem)this.items[i]).RowIndex == ((Measure)state.Lines[state.Lines.Count - 1]).Height)
             {
-                if (((TextFlowItem)this.items[i]).cbn == ((Measure)state.bzr[state.bzr.Count - 1]).Height)
+                if (((TextFlowItem)this.items[i]).Kind == ((Measure)state.Markers[state.Markers.Count - 1]).Height)
                 {
-                    if (((TextFlowItem)this.items[i]).cbo == ((Measure)state.bzs[state.bzs.Count - 1]).Height)
+                    if (((TextFlowItem)this.items[i]).Variant == ((Measure)state.Arrows[state.Arrows.Count - 1]).Height)
                     {
                         existPart = true;
                     }
@@ -460,41 +460,41 @@ internal sealed class TextFlowList
 
         if (existPart)
         {
-            state.cax = ((TextFlowItem)this.items[i]).cbm;
+            state.Owner = ((TextFlowItem)this.items[i]).Buffer;
             return this.items[i];
         }
         else
         {
             TextBuilder sb = new TextBuilder(200);
             // Used only when no existing item has a matching first size.
-            sb.byq("/Type/Font/BaseFont/Arial");
+            sb.AppendString("/Type/Font/BaseFont/Arial");
 
             i = 0;
             for (; i < this.items.Count; ++i)
             {
-                if (((Measure)state.bzq[state.bzq.Count - 1]).Height == ((TextFlowItem)this.items[i]).cbj)
+                if (((Measure)state.Lines[state.Lines.Count - 1]).Height == ((TextFlowItem)this.items[i]).RowIndex)
                 {
-                    sb = ((TextFlowItem)this.items[i]).cbl;
+                    sb = ((TextFlowItem)this.items[i]).Source;
                     break;
                 }
             }
 
-            TextFlowItem newBlock = new TextFlowItem(log, ((Measure)state.bzq[state.bzq.Count - 1]).Height, sb, ((Measure)state.bzr[state.bzr.Count - 1]).Height, ((Measure)state.bzs[state.bzs.Count - 1]).Height);
+            TextFlowItem newBlock = new TextFlowItem(log, ((Measure)state.Lines[state.Lines.Count - 1]).Height, sb, ((Measure)state.Markers[state.Markers.Count - 1]).Height, ((Measure)state.Arrows[state.Arrows.Count - 1]).Height);
 
-            newBlock.cbp(this.items.Count);
-            newBlock.cbq();
-            newBlock.cbr();
+            newBlock.SetDepth(this.items.Count);
+            newBlock.AppendDepth();
+            newBlock.AppendBuffer();
 
-            if (newBlock.cbm.dis("") == -1 && newBlock.cbm.dis("") == -1)
+            if (newBlock.Buffer.IndexOfIgnoreCase("") == -1 && newBlock.Buffer.IndexOfIgnoreCase("") == -1)
             {
-                newBlock.cbs();
+                newBlock.AppendEnd();
             }
 
             this.items.Add(newBlock);
 
             // The state always points at the selected item's entry, whether it was reused or
             // created.
-            state.cax = newBlock.cbm;
+            state.Owner = newBlock.Buffer;
 
             return newBlock;
         }

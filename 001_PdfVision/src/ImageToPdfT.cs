@@ -27,7 +27,7 @@ internal sealed class PageNumberEntry
     {
         // The given text is copied into a new builder instead of being stored directly.
         this.text = new TextBuilder();
-        this.text.byq(text);
+        this.text.AppendBuffer(text);
         this.scale = scale;
         this.width = width;
         this.height = height;
@@ -51,7 +51,7 @@ internal sealed class ElementCollection
         // Each element is marked and tied to its owner before its entry is recorded.
         element.bfn = true;
         element.bfe = owner;
-        this.elements.Add(element.akx());
+        this.elements.Add(element.GetReference());
         return element;
     }
 }

@@ -75,7 +75,7 @@ sealed class Inflater
 	BitBuffer = 0;
 	WindowReadPos = WindowWritePos = 0;
 	// The checksum restarts from the check function's initial value, not from zero.
-	if (ChecksumSource != null) s.bhg = Checksum = s.bhh.cca(0L, null, 0, 0);
+	if (ChecksumSource != null) s.bhg = Checksum = s.bhh.Update(0L, null, 0, 0);
     }
 
     /// <summary>
@@ -589,7 +589,7 @@ sealed class Inflater
     z.bha -= n;
     z.bhb += n;
 
-    if (ChecksumSource != null) z.bhg = Checksum = z.bhh.cca(Checksum, Window, q, n);
+    if (ChecksumSource != null) z.bhg = Checksum = z.bhh.Update(Checksum, Window, q, n);
 
     Array.Copy(Window, q, z.bgy, p, n);
 
@@ -612,7 +612,7 @@ sealed class Inflater
       z.bha -= n;
       z.bhb += n;
 
-      if (ChecksumSource != null) z.bhg = Checksum = z.bhh.cca(Checksum, Window, q, n);
+      if (ChecksumSource != null) z.bhg = Checksum = z.bhh.Update(Checksum, Window, q, n);
 
       Array.Copy(Window, q, z.bgy, p, n);
 

@@ -96,18 +96,18 @@ internal sealed class PdfReader
 		SourcePath = path;
 		FileStream fileStream = File.OpenRead(path);
 		PdfPageReader pageReader = new PdfPageReader(fileStream);
-		pageReader.bpm(new ProgressHandler(RaiseProgress));
-		pageReader.bpm();
-		PageCount = pageReader.dht();
+		pageReader.AddProgressHandler(new ProgressHandler(RaiseProgress));
+		pageReader.BuildIndex();
+		PageCount = pageReader.GetItemCount();
 		fileStream.Close();
 	}
 	public void LoadFromBytes(byte[] data)
 	{
 		MemoryStream input = new MemoryStream(data);
 		PdfPageReader pageReader = new PdfPageReader(input);
-		pageReader.bpm(new ProgressHandler(RaiseProgress));
-		pageReader.bpm();
-		PageCount = pageReader.dht();
+		pageReader.AddProgressHandler(new ProgressHandler(RaiseProgress));
+		pageReader.BuildIndex();
+		PageCount = pageReader.GetItemCount();
 		input.Close();
 	}
 	private void RaiseProgress(int current, int total)

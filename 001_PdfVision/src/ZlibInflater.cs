@@ -74,7 +74,7 @@ internal sealed class ZlibInflater
 		literalTree = null;
 		distanceTree = null;
 		isLastBlock = false;
-		adler.__n6da52263992a31cfe3e8da79();
+		adler.Reset();
 	}
 	private bool DecodeHeader()
 	{
@@ -244,9 +244,9 @@ internal sealed class ZlibInflater
 			neededBits -= 8;
 		}
 		// The trailer holds the big-endian Adler-32 of every byte handed out by Inflate.
-		if ((int)adler.__n6da52263992a31cfe3e8da79() != readChecksum)
+		if ((int)adler.GetValue() != readChecksum)
 		{
-			throw new Exception(StringTable.cgp(-485966812) + (int)adler.__n6da52263992a31cfe3e8da79() + StringTable.cgp(-485968953) + readChecksum);
+			throw new Exception(StringTable.cgp(-485966812) + (int)adler.GetValue() + StringTable.cgp(-485968953) + readChecksum);
 		}
 		mode = 12;
 		// Returning false stops the Inflate loop, and mode 12 is terminal.
@@ -394,13 +394,13 @@ internal sealed class ZlibInflater
 		{
 			throw new InvalidOperationException(StringTable.cgp(-485969071));
 		}
-		adler.__n6da52263992a31cfe3e8da79(buffer, offset, count);
+		adler.Update(buffer, offset, count);
 		// The dictionary must match the id read from the header.
-		if ((int)adler.__n6da52263992a31cfe3e8da79() != readChecksum)
+		if ((int)adler.GetValue() != readChecksum)
 		{
 			throw new Exception(StringTable.cgp(-485969040));
 		}
-		adler.__n6da52263992a31cfe3e8da79();
+		adler.Reset();
 		output.os(buffer, offset, count);
 		mode = 2;
 	}
@@ -458,7 +458,7 @@ internal sealed class ZlibInflater
 				{
 					// The checksum covers exactly the bytes delivered, which is what the trailer
 					// is compared against.
-					adler.__n6da52263992a31cfe3e8da79(buffer, offset, copied);
+					adler.Update(buffer, offset, copied);
 					offset += copied;
 					produced += copied;
 					totalOut += copied;
@@ -499,7 +499,7 @@ internal sealed class ZlibInflater
 		// While waiting for a dictionary, report the id read from the header.
 		if (!CanAcceptInput())
 		{
-			return (int)adler.__n6da52263992a31cfe3e8da79();
+			return (int)adler.GetValue();
 		}
 		return readChecksum;
 	}

@@ -212,15 +212,15 @@ internal sealed class TextFlowItem : PdfPartBase
     */
     public TextFlowItem(RenderContext context, int rowIndex, TextBuilder source, int kind, int variant) : base(context)
     {
-        akr = RunState.Ready;
+        State = RunState.Ready;
         Kind = kind;
         Variant = variant;
         RowIndex = rowIndex;
         Source = source;
         Buffer = new TextBuilder(200);
         Buffer.AppendBuffer(source);
-        akt.AppendString(StringTable.cgp(-485967192));
-        akt.AppendString(StringTable.cgp(-485967174));
+        OutputLog.AppendString(StringTable.cgp(-485967192));
+        OutputLog.AppendString(StringTable.cgp(-485967174));
     }
     /**
     * rebuild the label from the source text
@@ -319,25 +319,25 @@ internal sealed class TextFlowItem : PdfPartBase
     */
     public void AppendDepth()
     {
-        akt.AppendString(StringTable.cgp(-485967471));
-        akt.AppendString(Depth.ToString());
-        akt.AppendString(StringTable.cgp(-485966875));
+        OutputLog.AppendString(StringTable.cgp(-485967471));
+        OutputLog.AppendString(Depth.ToString());
+        OutputLog.AppendString(StringTable.cgp(-485966875));
     }
     /**
     * append the label buffer
     */
     public void AppendBuffer()
     {
-        akt.AppendString(StringTable.cgp(-485967456));
-        akt.AppendBuffer(Buffer);
-        akt.AppendString(StringTable.cgp(-485966875));
+        OutputLog.AppendString(StringTable.cgp(-485967456));
+        OutputLog.AppendBuffer(Buffer);
+        OutputLog.AppendString(StringTable.cgp(-485966875));
     }
     /**
     * append the closing string
     */
     public void AppendEnd()
     {
-        akt.AppendString(StringTable.cgp(-485967438));
+        OutputLog.AppendString(StringTable.cgp(-485967438));
     }
 
     // member fields
@@ -399,6 +399,11 @@ internal abstract class ProgressHooks
     public CompleteCallback OnComplete;
 
     public abstract void SetEnabled(bool enabled);
+
+    /// <summary>
+    /// Starts the pass that OnComplete ends.
+    /// </summary>
+    public abstract void __naf9a5a1f848f110a464918f9();
 
     protected ProgressHooks()
     {
@@ -596,7 +601,7 @@ internal sealed class CompressionDriver
     {
         // The callback runs before running is cleared. A null apo throws NullReferenceException
         // here.
-        context.aoo.apo.Invoke();
+        context.aoo.OnComplete.Invoke();
         running = false;
     }
 

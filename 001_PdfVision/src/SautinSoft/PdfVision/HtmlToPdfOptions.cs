@@ -1,5 +1,7 @@
 using System;
 
+using PuppeteerSharp;
+
 namespace SautinSoft.PdfVision
 {
 	/// <summary>
@@ -178,7 +180,7 @@ namespace SautinSoft.PdfVision
 		{
 			// The directory and revision are resolved each time an instance is built, not when a
 			// conversion runs.
-			ChromiumBaseDirectory = PdfConverter.dhy();
+			ChromiumBaseDirectory = PdfConverter.GetChromiumExecutablePath();
 			BaseUrl = null;
 			ChromiumRevision = PdfVision.GetChromiumRevision();
 			PageSetup = new PageSetup();

@@ -257,12 +257,12 @@ namespace SautinSoft.PdfVision
                 pdfpage = i2p.ConvertImageToPdf(al, options, i);
                 if (pdfpage == null)
                     break;
-                doc.AddPage(pdfpage);
+                doc.AppendBuffer(pdfpage);
                 pdfpage = null;
                 i++;
             }
 
-            return doc.Save();
+            return doc.ToArray();
         }
 
         #endregion
@@ -340,9 +340,9 @@ namespace SautinSoft.PdfVision
                 return 1;
             }
 
-            foreach (int i in pdfDocument.GetPages())
+            foreach (int i in pdfDocument.ParsePageRange())
             {
-                String outputfile = Path.GetFileName(pdfDocument.File);
+                String outputfile = Path.GetFileName(pdfDocument.SourcePath);
                 // Every ".pdf" in the file name is replaced, with case ignored, by a page suffix.
                 // The number is the index plus one, padded to four digits, so index 0 of "a.pdf"
                 // becomes "a_page0001.pdf".
@@ -355,7 +355,7 @@ namespace SautinSoft.PdfVision
                 // Each page gets its own writer and its own source stream, so each output file
                 // holds exactly one page.
                 PdfStreamWriter writer = new PdfStreamWriter(outFs, PdfVersion);
-                FileStream fs = File.OpenRead(pdfDocument.File);
+                FileStream fs = File.OpenRead(pdfDocument.SourcePath);
                 writer.MergeToNewDoc(fs, new int[] { i });
                 writer.Merge();
                 fs.Close();
@@ -411,7 +411,7 @@ namespace SautinSoft.PdfVision
 
                 try
                 {
-                    fs = File.OpenRead(pdfDocument.File);
+                    fs = File.OpenRead(pdfDocument.SourcePath);
                 }
                 catch (Exception)
                 {
@@ -419,7 +419,7 @@ namespace SautinSoft.PdfVision
                     return retVal;
                 }
 
-                writer.MergeToNewDoc(fs, pdfDocument.GetPages());
+                writer.MergeToNewDoc(fs, pdfDocument.ParsePageRange());
                 fs.Close();
             }
 
@@ -450,14 +450,14 @@ namespace SautinSoft.PdfVision
             PdfReader pdfDocument = new PdfReader();
 
             pdfDocument.LoadFromFile(sourceFile);
-            FileStream fs = File.OpenRead(pdfDocument.File);
-            writer.MergeToNewDoc(fs, pdfDocument.GetPages());
+            FileStream fs = File.OpenRead(pdfDocument.SourcePath);
+            writer.MergeToNewDoc(fs, pdfDocument.ParsePageRange());
             fs.Close();
             try
             {
                 pdfDocument.LoadFromFile(destFile);
-                fs = File.OpenRead(pdfDocument.File);
-                writer.MergeToNewDoc(fs, pdfDocument.GetPages());
+                fs = File.OpenRead(pdfDocument.SourcePath);
+                writer.MergeToNewDoc(fs, pdfDocument.ParsePageRange());
                 fs.Close();
             }
             catch (Exception)
@@ -505,8 +505,8 @@ namespace SautinSoft.PdfVision
                     continue;
                 }
 
-                FileStream fs = File.OpenRead(pdfDocument.File);
-                writer.MergeToNewDoc(fs, pdfDocument.GetPages());
+                FileStream fs = File.OpenRead(pdfDocument.SourcePath);
+                writer.MergeToNewDoc(fs, pdfDocument.ParsePageRange());
                 fs.Close();
             }
             try
@@ -546,7 +546,7 @@ namespace SautinSoft.PdfVision
                 }
 
                 MemoryStream fs = new MemoryStream(pdfBytesCollection[i]);
-                writer.MergeToNewDoc(fs, pdfDocument.GetPages());
+                writer.MergeToNewDoc(fs, pdfDocument.ParsePageRange());
                 fs.Close();
             }
             try

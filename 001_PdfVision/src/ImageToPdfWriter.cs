@@ -1,0 +1,102 @@
+using System.Collections;
+using SautinSoft.PdfVision;
+
+/// <summary>
+/// Builds the pdf-document of the images and hands it back in pieces, in file order, so that the
+/// byte offset of each object is known when the cross-reference table is written: index -1 gives
+/// the file header, 0 to n - 1 the n objects, n the cross-reference table and the trailer, and any
+/// later index null.
+/// </summary>
+internal sealed class ImageToPdfWriter
+{
+    private ImageToPdfOptions options;
+    private string serial;
+    private string version;
+    private RenderContext context;
+    private long[] offsets;
+    private long length;
+
+    /// <param name="options">Conversion options; null takes the defaults.</param>
+    /// <param name="serial">The licence key, handed to the page builder.</param>
+    public ImageToPdfWriter(ImageToPdfOptions options, string serial)
+    {
+        this.options = options ?? new ImageToPdfOptions();
+        this.serial = serial;
+        version = "1.4";
+    }
+
+    public void SetMainOptionsFromVision(PdfVision.ePdfVersion pdfVersion)
+    {
+        switch (pdfVersion)
+        {
+            case PdfVision.ePdfVersion.PDF_13:
+                version = "1.3";
+                break;
+            case PdfVision.ePdfVersion.PDF_15:
+                version = "1.5";
+                break;
+            case PdfVision.ePdfVersion.PDF_16:
+                version = "1.6";
+                break;
+            // PDF/A-1 is built on PDF 1.4.
+            default:
+                version = "1.4";
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The piece at index. The options given here are those of the constructor, so they are not
+    /// read again.
+    /// </summary>
+    public TextBuilder ConvertImageToPdf(ArrayList images, ImageToPdfOptions options, int index)
+    {
+        TextBuilder piece = new TextBuilder();
+        if (index == -1)
+        {
+            Build(images);
+            // The comment of four bytes above 127 marks the file as binary.
+            piece.AppendString("%PDF-" + version + "\n%\u00e2\u00e3\u00cf\u00d3\n");
+        }
+        else if (index < context.Objects.Count)
+        {
+            offsets[index] = length;
+            piece.AppendBuffer(((PdfPartBase)context.Objects[index]).__nf701fc219ecde0d3b6c558e5());
+        }
+        else if (index == context.Objects.Count)
+        {
+            piece.AppendString("xref\n0 " + (index + 1) + "\n0000000000 65535 f \n");
+            foreach (long offset in offsets)
+            {
+                piece.AppendString(offset.ToString("0000000000") + " 00000 n \n");
+            }
+            ContentWriter trailer = new ContentWriter(context);
+            trailer.WriteFirstItem(context);
+            trailer.WriteItemCount(context);
+            trailer.WriteSecondItem(context);
+            piece.AppendBuffer(trailer.Render());
+            piece.AppendString("startxref\n" + length + "\n%%EOF\n");
+        }
+        else
+        {
+            return null;
+        }
+        length += piece.Length;
+        return piece;
+    }
+
+    /// <summary>
+    /// Creates every object: the info, header and document parts that the pages and the trailer
+    /// look up, then the catalog, which builds the page tree, the pages and their numbers.
+    /// </summary>
+    private void Build(ArrayList images)
+    {
+        context = new RenderContext();
+        new PdfPartBase(context) { State = RunState.Info };
+        new PdfPartBase(context) { State = RunState.Header };
+        new PdfPartBase(context) { State = RunState.Document };
+        ImageToPdfWriter2 catalog = new ImageToPdfWriter2(context, options, serial);
+        catalog.Reconfigure(context, images, options);
+        offsets = new long[context.Objects.Count];
+    }
+}

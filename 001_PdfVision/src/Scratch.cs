@@ -1,0 +1,6 @@
+/// <summary>
+/// Working space of ContentWriter; no member of it is used yet.
+/// </summary>
+internal sealed class Scratch
+{
+}
