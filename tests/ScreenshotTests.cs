@@ -1,0 +1,66 @@
+using PuppeteerSharp;
+using SkiaSharp;
+using Xunit;
+
+namespace PdfVision.Tests
+{
+    // J2: screenshots through Chromium, with the trial notice that the licence status asks for.
+    public class ScreenshotTests
+    {
+        const string Page = "<html><body style=\"margin:0;background:#00ff00\"></body></html>";
+
+        static SautinSoft.PdfVision.ScreenshotOptions Options()
+        {
+            return new SautinSoft.PdfVision.ScreenshotOptions
+            {
+                ChromiumBaseDirectory = Chromium.Path,
+                ViewPortOptions = new ViewPortOptions { Width = 900, Height = 300 }
+            };
+        }
+
+        [Fact]
+        public void PngHasTheViewportSizeTheBackgroundAndTheRedNotice()
+        {
+            byte[] png = new SautinSoft.PdfVision.PdfVision().GetScreenshot(Page, Options());
+
+            using (SKBitmap bitmap = SKBitmap.Decode(png))
+            {
+                Assert.Equal(900, bitmap.Width);
+                Assert.Equal(300, bitmap.Height);
+                Assert.Equal(new SKColor(0, 255, 0), bitmap.GetPixel(450, 250));
+                bool red = false;
+                for (int x = 10; x < 300 && !red; x++)
+                    for (int y = 15; y < 40 && !red; y++)
+                        red = bitmap.GetPixel(x, y) == new SKColor(255, 0, 0);
+                Assert.True(red);
+            }
+        }
+
+        [Fact]
+        public void ClipInPointsGivesAnImageOfTheClipSize()
+        {
+            SautinSoft.PdfVision.ScreenshotOptions options = Options();
+            options.Clip = new SautinSoft.PdfVision.Clip { X = 30, Y = 30, Width = 150, Height = 75 };
+
+            byte[] png = new SautinSoft.PdfVision.PdfVision().GetScreenshot(Page, options);
+
+            using (SKBitmap bitmap = SKBitmap.Decode(png))
+            {
+                Assert.Equal(200, bitmap.Width);
+                Assert.Equal(100, bitmap.Height);
+            }
+        }
+
+        [Fact]
+        public void JpegWithQualityGivesJpegBytes()
+        {
+            SautinSoft.PdfVision.ScreenshotOptions options = Options();
+            options.Type = ScreenshotType.Jpeg;
+            options.Quality = 80;
+
+            byte[] jpeg = new SautinSoft.PdfVision.PdfVision().GetScreenshot(Page, options);
+
+            Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF }, jpeg[..3]);
+        }
+    }
+}
