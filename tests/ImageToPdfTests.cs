@@ -64,6 +64,24 @@ namespace PdfVision.Tests
         }
 
         [Fact]
+        public void AnAutoPageGrowsByTheMarginsAndScaleWidthAndHeightSizeTheImage()
+        {
+            ImageToPdfOptions options = new ImageToPdfOptions { Scale = 50, Height = 40 };
+            options.PageSetup.PageMargins.Left = 10;
+            options.PageSetup.PageMargins.Right = 20;
+            options.PageSetup.PageMargins.Top = 5;
+            options.PageSetup.PageMargins.Bottom = 0;
+            SautinSoft.PdfVision.PdfVision vision = new SautinSoft.PdfVision.PdfVision { PdfVersion = SautinSoft.PdfVision.PdfVision.ePdfVersion.PDF_16 };
+
+            string text = Text(vision.ConvertImageToPdf(Image(400, 200), options));
+
+            // Half of 300 points wide, 40 points high as set, placed inside the margins.
+            Assert.Contains(" 0 R18045", text);
+            Assert.Contains("q 150 0 0 40 10 0 cm /Im0 Do Q", text);
+            Assert.StartsWith("%PDF-1.6", text);
+        }
+
+        [Fact]
         public void PageNumbersAreWrittenOnEveryPage()
         {
             ImageToPdfOptions options = new ImageToPdfOptions();

@@ -52,6 +52,30 @@ namespace PdfVision.Tests
         }
 
         [Fact]
+        public void FullPageTakesTheWholePageAndBaseUrlResolvesRelativeLinks()
+        {
+            string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
+            using (SKBitmap blue = new SKBitmap(50, 50))
+            {
+                blue.Erase(new SKColor(0, 0, 255));
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "blue.png"), blue.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            }
+            string html = "<html><body style=\"margin:0\"><img src=\"blue.png\" style=\"display:block;width:900px;height:1000px\"></body></html>";
+            SautinSoft.PdfVision.ScreenshotOptions options = Options();
+            options.BaseUrl = new System.Uri(folder + "/").AbsoluteUri;
+            SautinSoft.PdfVision.PdfVision vision = new SautinSoft.PdfVision.PdfVision();
+
+            using (SKBitmap full = SKBitmap.Decode(vision.GetScreenshot(html, options)))
+            {
+                Assert.Equal(1000, full.Height);
+                Assert.Equal(new SKColor(0, 0, 255), full.GetPixel(450, 900));
+            }
+            options.FullPage = false;
+            using (SKBitmap viewport = SKBitmap.Decode(vision.GetScreenshot(html, options)))
+                Assert.Equal(300, viewport.Height);
+        }
+
+        [Fact]
         public void JpegWithQualityGivesJpegBytes()
         {
             SautinSoft.PdfVision.ScreenshotOptions options = Options();

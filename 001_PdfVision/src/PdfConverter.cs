@@ -135,7 +135,13 @@ internal sealed class PdfConverter
         else if (Uri.TryCreate(inputHtml, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeFile))
             await page.GoToAsync(uri.AbsoluteUri);
         else
-            await page.SetContentAsync(string.IsNullOrEmpty(baseUrl) ? inputHtml : "<base href=\"" + baseUrl + "\">" + inputHtml);
+        {
+            // The content replaces the page at baseUrl, so its relative links resolve there and it
+            // may load files when baseUrl is a file URL.
+            if (!string.IsNullOrEmpty(baseUrl))
+                await page.GoToAsync(baseUrl);
+            await page.SetContentAsync(inputHtml);
+        }
         return page;
     }
 
