@@ -198,7 +198,7 @@ internal sealed class PdfPageBuilder : PdfPartBase
 
             if (!string.IsNullOrEmpty(options.PageNumbering.PageNumbersInTop))
             {
-                // The top line sits below the page top by the value from dkn, converted to pixels,
+                // The top line sits below the page top by the vertical spacing, converted to pixels,
                 // plus one font size, so the text baseline stays inside the page.
                 TextBuilder textPageNumbers = CreatePageNumberText(options.PageNumbering.PageNumbersInTop, this.pageSetup.LeftMargin, this.pageSetup.PageHeight - LengthUnitConverter.FromPoint(options.GetVerticalSpacing(), LengthUnit.Pixel) - options.PageNumbering.FontSize, this.pageSetup, options, p, true);
 

@@ -599,7 +599,7 @@ internal sealed class CompressionDriver
 
     public void Stop()
     {
-        // The callback runs before running is cleared. A null apo throws NullReferenceException
+        // The callback runs before running is cleared. A null OnComplete throws NullReferenceException
         // here.
         context.aoo.OnComplete.Invoke();
         running = false;
