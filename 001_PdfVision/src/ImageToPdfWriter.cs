@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Text;
 using SautinSoft.PdfVision;
 
 /// <summary>
@@ -11,7 +12,7 @@ internal sealed class ImageToPdfWriter
 {
     private ImageToPdfOptions options;
     private string serial;
-    private string version;
+    private PdfVision.ePdfVersion version;
     private RenderContext context;
     private long[] offsets;
     private long length;
@@ -22,27 +23,52 @@ internal sealed class ImageToPdfWriter
     {
         this.options = options ?? new ImageToPdfOptions();
         this.serial = serial;
-        version = "1.4";
+        version = PdfVision.ePdfVersion.PDF_14;
     }
 
     public void SetMainOptionsFromVision(PdfVision.ePdfVersion pdfVersion)
     {
+        version = pdfVersion;
+    }
+
+    /// <summary>
+    /// The first lines of a file of the given version; the comment of four bytes above 127 marks
+    /// the file as binary.
+    /// </summary>
+    internal static string FileHeader(PdfVision.ePdfVersion pdfVersion)
+    {
+        string number;
         switch (pdfVersion)
         {
             case PdfVision.ePdfVersion.PDF_13:
-                version = "1.3";
+                number = "1.3";
                 break;
             case PdfVision.ePdfVersion.PDF_15:
-                version = "1.5";
+                number = "1.5";
                 break;
             case PdfVision.ePdfVersion.PDF_16:
-                version = "1.6";
+                number = "1.6";
                 break;
             // PDF/A-1 is built on PDF 1.4.
             default:
-                version = "1.4";
+                number = "1.4";
                 break;
         }
+        return "%PDF-" + number + "\n%\u00e2\u00e3\u00cf\u00d3\n";
+    }
+
+    /// <summary>
+    /// The cross-reference table of objects 1 to n, which start at the given offsets.
+    /// </summary>
+    internal static string CrossReference(long[] offsets)
+    {
+        StringBuilder table = new StringBuilder();
+        table.Append("xref\n0 " + (offsets.Length + 1) + "\n0000000000 65535 f \n");
+        foreach (long offset in offsets)
+        {
+            table.Append(offset.ToString("0000000000") + " 00000 n \n");
+        }
+        return table.ToString();
     }
 
     /// <summary>
@@ -55,8 +81,7 @@ internal sealed class ImageToPdfWriter
         if (index == -1)
         {
             Build(images);
-            // The comment of four bytes above 127 marks the file as binary.
-            piece.AppendString("%PDF-" + version + "\n%\u00e2\u00e3\u00cf\u00d3\n");
+            piece.AppendString(FileHeader(version));
         }
         else if (index < context.Objects.Count)
         {
@@ -65,11 +90,7 @@ internal sealed class ImageToPdfWriter
         }
         else if (index == context.Objects.Count)
         {
-            piece.AppendString("xref\n0 " + (index + 1) + "\n0000000000 65535 f \n");
-            foreach (long offset in offsets)
-            {
-                piece.AppendString(offset.ToString("0000000000") + " 00000 n \n");
-            }
+            piece.AppendString(CrossReference(offsets));
             ContentWriter trailer = new ContentWriter(context);
             trailer.WriteFirstItem(context);
             trailer.WriteItemCount(context);

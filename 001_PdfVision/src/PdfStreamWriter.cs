@@ -13,7 +13,7 @@ using SautinSoft.PdfVision;
 internal sealed class PdfStreamWriter
 {
 	private Stream output;
-	private string version;
+	private PdfVision.ePdfVersion version;
 	// The text of each copied object, in the order of their new numbers.
 	private ArrayList objects;
 	private ArrayList pageReferences;
@@ -21,7 +21,7 @@ internal sealed class PdfStreamWriter
 	public PdfStreamWriter(Stream output, PdfVision.ePdfVersion pdfVersion)
 	{
 		this.output = output;
-		version = pdfVersion == PdfVision.ePdfVersion.PDF_13 ? "1.3" : pdfVersion == PdfVision.ePdfVersion.PDF_15 ? "1.5" : pdfVersion == PdfVision.ePdfVersion.PDF_16 ? "1.6" : "1.4";
+		version = pdfVersion;
 		objects = new ArrayList();
 		pageReferences = new ArrayList();
 	}
@@ -50,7 +50,7 @@ internal sealed class PdfStreamWriter
 	{
 		MemoryStream document = new MemoryStream();
 		long[] offsets = new long[objects.Count + 2];
-		Write(document, "%PDF-" + version + "\n%\u00e2\u00e3\u00cf\u00d3\n");
+		Write(document, ImageToPdfWriter.FileHeader(version));
 		offsets[0] = document.Position;
 		Write(document, "1 0 obj\n<< /Type /Catalog /Pages 2 0 R >>\nendobj\n");
 		offsets[1] = document.Position;
@@ -64,14 +64,7 @@ internal sealed class PdfStreamWriter
 			Write(document, "\nendobj\n");
 		}
 		long xref = document.Position;
-		StringBuilder table = new StringBuilder();
-		table.Append("xref\n0 " + (offsets.Length + 1) + "\n0000000000 65535 f \n");
-		foreach (long offset in offsets)
-		{
-			table.Append(offset.ToString("0000000000") + " 00000 n \n");
-		}
-		table.Append("trailer\n<< /Size " + (offsets.Length + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
-		Write(document, table.ToString());
+		Write(document, ImageToPdfWriter.CrossReference(offsets) + "trailer\n<< /Size " + (offsets.Length + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
 		document.WriteTo(output);
 		output.Flush();
 	}
