@@ -20,7 +20,7 @@ namespace Example
         {
             PdfVision pdfVision = new PdfVision();
             string chromium = Environment.GetEnvironmentVariable("CHROMIUM_PATH") ?? "/usr/bin/chromium";
-            switch (args.Length < 2 ? string.Empty : args[0])
+            switch (args.Length < 3 ? string.Empty : args[0])
             {
                 case "html2pdf":
                     pdfVision.ConvertHtmlToPdf(args[1], Path.GetFullPath(args[2]), new HtmlToPdfOptions { ChromiumBaseDirectory = chromium });

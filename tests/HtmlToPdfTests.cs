@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PdfVision.Tests
 {
-    // J1: HTML to PDF through Chromium.
+    // HTML to PDF through Chromium.
     public class HtmlToPdfTests
     {
         static HtmlToPdfOptions Options(PaperType paper, Orientation orientation)

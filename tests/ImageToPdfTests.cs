@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PdfVision.Tests
 {
-    // J3: images to PDF through the writer engine. The keywords that the engine's own classes hide
+    // Images to PDF through the writer engine. The keywords that the engine's own classes hide
     // come back empty, so the tests read what the code computes: the page count that the page tree
     // logs, each page's size after its references, and the page-number text.
     public class ImageToPdfTests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PdfVision.Tests
 {
-    // J6: page setup, margins, units and the range rules of the two Scale options.
+    // Page setup, margins, units and the range rules of the two Scale options.
     public class PageSetupTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PdfVision.Tests
 {
-    // J2: screenshots through Chromium, with the trial notice that the licence status asks for.
+    // Screenshots through Chromium, with the trial notice that the licence status asks for.
     public class ScreenshotTests
     {
         const string Page = "<html><body style=\"margin:0;background:#00ff00\"></body></html>";

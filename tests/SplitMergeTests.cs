@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PdfVision.Tests
 {
-    // J4 and J5: split and merge. The patterns with which the reader reads a PDF are hidden and come
+    // Split and merge. The patterns with which the reader reads a PDF are hidden and come
     // back empty, so no input loads; the tests check the return codes written for that.
     public class SplitMergeTests
     {
