@@ -110,5 +110,34 @@ namespace PdfVision.Tests
             vision.ConvertImageToPdf(new[] { Path.Combine(folder, "d.gif"), Path.Combine(folder, "missing.png") }, pdf);
             Assert.Equal(1, PageCount(Text(File.ReadAllBytes(pdf))));
         }
+    
+
+        [Fact]
+        public void TheTextBufferGrowsFromEmptyAndKeepsBytesInsertedPastItsEnd()
+        {
+            TextBuilder buffer = new TextBuilder(new byte[0]);
+            buffer.AppendString("ab");
+            TextBuilder insert = new TextBuilder();
+            insert.AppendString("cd");
+
+            buffer.InsertAt(insert, 3);
+
+            Assert.Equal(5, buffer.Length);
+            Assert.Equal(new byte[] { (byte)'a', (byte)'b', 0, (byte)'c', (byte)'d' }, buffer.Data[..buffer.Length]);
+        }
+
+        [Fact]
+        public void ACopiedLayoutStateKeepsBothLeadingFieldsOfItsSegments()
+        {
+            LayoutState source = new LayoutState();
+            source.Strokes.Add(new Segment(1, 2, 3, 4, 5, 6, 7));
+            source.Labels.Add(new Segment(8, 9, 10, 11, 12, 13, 14));
+            LayoutState copy = new LayoutState();
+
+            copy.CopyFrom(source);
+
+            Assert.Equal(2, ((Segment)copy.Strokes[0]).bsk);
+            Assert.Equal(9, ((Segment)copy.Labels[0]).bsk);
+        }
     }
 }

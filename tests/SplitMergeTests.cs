@@ -61,5 +61,32 @@ namespace PdfVision.Tests
             Assert.Contains("/Count 0", Encoding.Latin1.GetString(fromBytes));
             Assert.Contains("/Count 0", Encoding.Latin1.GetString(fromFiles));
         }
+    
+
+        [Fact]
+        public void MergeClosesTheOutputFile()
+        {
+            string folder = Folder();
+            string output = Path.Combine(folder, "out.pdf");
+
+            new SautinSoft.PdfVision.PdfVision().MergePdf(new[] { BadPdf(folder, "a.pdf") }, output);
+
+            using (FileStream reopened = new FileStream(output, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.True(reopened.Length > 0);
+            }
+        }
+
+        [Theory]
+        [InlineData("xaab", "ab", 2)]
+        [InlineData("xaaab", "aab", 2)]
+        [InlineData("stream", "xref", -1)]
+        public void ThePatternSearchFindsAMatchThatStartsInsideABrokenOne(string text, string pattern, long position)
+        {
+            MemoryStream input = new MemoryStream(Encoding.Latin1.GetBytes(text));
+
+            Assert.Equal(position, PdfPageReader.FindPatternInStream(input, pattern));
+            Assert.Equal(position == -1 ? 0 : position, input.Position);
+        }
     }
 }

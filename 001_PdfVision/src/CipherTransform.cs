@@ -165,10 +165,10 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 				this.TransformEcbBlock(this.chainValue, this.workValue);
 				for (int j = 0; j < this.feedbackBytes; j++)
 				{
-					output[j + i] = (byte)(this.workValue[j] ^ input[j + i]);
+					output[j + i * this.feedbackBytes] = (byte)(this.workValue[j] ^ input[j + i * this.feedbackBytes]);
 				}
 				Buffer.BlockCopy(this.chainValue, this.feedbackBytes, this.chainValue, 0, this.blockSize - this.feedbackBytes);
-				Buffer.BlockCopy(output, i, this.chainValue, this.blockSize - this.feedbackBytes, this.feedbackBytes);
+				Buffer.BlockCopy(output, i * this.feedbackBytes, this.chainValue, this.blockSize - this.feedbackBytes, this.feedbackBytes);
 			}
 			return;
 		}
@@ -181,10 +181,10 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 			this.Encrypting = false;
 			Buffer.BlockCopy(this.chainValue, this.feedbackBytes, this.chainValue, 0, this.blockSize - this.feedbackBytes);
 			// When decrypting, the shift register takes the ciphertext, which is the input here.
-			Buffer.BlockCopy(input, k, this.chainValue, this.blockSize - this.feedbackBytes, this.feedbackBytes);
+			Buffer.BlockCopy(input, k * this.feedbackBytes, this.chainValue, this.blockSize - this.feedbackBytes, this.feedbackBytes);
 			for (int m = 0; m < this.feedbackBytes; m++)
 			{
-				output[m + k] = (byte)(this.workValue[m] ^ input[m + k]);
+				output[m + k * this.feedbackBytes] = (byte)(this.workValue[m] ^ input[m + k * this.feedbackBytes]);
 			}
 		}
 	}

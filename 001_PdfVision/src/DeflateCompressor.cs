@@ -142,22 +142,21 @@ sealed class DeflateCompressor : DeflateTables
                     }
                     // MIN_MATCH - 1 means "no match pending".
                     matchLen = MIN_MATCH - 1;
-                    continue;
                 }
                 else
                 {
                     huffman.TallyLit(window[strstart] & 0xff);
                     strstart++;
                     lookahead--;
-                    if (huffman.IsFull())
-                    {
-                        // Marked as the last block only when finishing and every byte has been
-                        // consumed.
-                        bool temp = finish && lookahead == 0;
-                        huffman.FlushBlock(window, blockStart, strstart - blockStart, temp);
-                        blockStart = strstart;
-                        return !temp;
-                    }
+                }
+                if (huffman.IsFull())
+                {
+                    // Marked as the last block only when finishing and every byte has been
+                    // consumed.
+                    bool temp = finish && lookahead == 0;
+                    huffman.FlushBlock(window, blockStart, strstart - blockStart, temp);
+                    blockStart = strstart;
+                    return !temp;
                 }
             }
             return true;

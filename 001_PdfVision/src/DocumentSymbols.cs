@@ -230,7 +230,10 @@ internal sealed class PdfPageBuilder : PdfPartBase
             double textWidth = 0;
 
             // SkiaSharp measures in pixels; the 0.75 factor turns pixels into points (72/96).
-            textWidth = new SkiaSharp.SKPaint(new SkiaSharp.SKFont(options.PageNumbering.CreateTypeface(), (float)options.PageNumbering.FontSize, 1f, 0f)).MeasureText(text) * 0.75f;
+            using (SkiaSharp.SKTypeface typeface = options.PageNumbering.CreateTypeface())
+            using (SkiaSharp.SKFont font = new SkiaSharp.SKFont(typeface, (float)options.PageNumbering.FontSize, 1f, 0f))
+            using (SkiaSharp.SKPaint paint = new SkiaSharp.SKPaint(font))
+                textWidth = paint.MeasureText(text) * 0.75f;
 
             if (options.PageNumbering.Aligment == HorizontalAlignment.Center)
             {

@@ -95,7 +95,8 @@ internal sealed class InflaterReader : BinaryReader
 			{
 				status = this.Inflater.bhj(this.Offset);
 			}
-			// At end of input, status -5 or no bytes produced gives -1 rather than 0.
+			// At end of input, status -5 gives -1 rather than 0, and so does producing no bytes at
+			// the end of input or of the compressed stream (status 1).
 			if (this.EndOfInput && status == -5)
 			{
 				return -1;
@@ -104,7 +105,7 @@ internal sealed class InflaterReader : BinaryReader
 			{
 				throw new InflateException((this.nowrap ? StringTable.cgp(-485973440) : StringTable.cgp(-485973321)) + StringTable.cgp(-485973415) + this.Inflater.bhc);
 			}
-			if (this.EndOfInput && this.Inflater.bha == count)
+			if ((this.EndOfInput || status == 1) && this.Inflater.bha == count)
 			{
 				return -1;
 			}
@@ -114,8 +115,8 @@ internal sealed class InflaterReader : BinaryReader
 	}
 
 	/// <summary>
-	/// This reads at most 512 raw bytes from BaseStream, not inflated output, and returns how many
-	/// were read.
+	/// This reads and drops at most 512 inflated bytes, and returns how many were read, or -1 at
+	/// the end.
 	/// </summary>
 	public long SkipBytes(long byteCount)
 	{
@@ -125,7 +126,7 @@ internal sealed class InflaterReader : BinaryReader
 			size = (int)byteCount;
 		}
 		byte[] buffer = new byte[size];
-		return (long)NumericConversions.ReadStream(this.BaseStream, buffer, 0, buffer.Length);
+		return (long)this.ReadData(buffer, 0, buffer.Length);
 	}
 
 	public override void Close()

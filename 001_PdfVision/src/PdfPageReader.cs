@@ -126,7 +126,10 @@ internal sealed class PdfPageReader
 					for (j = 0; j < count; j++)
 					{
 						string body = parts[parts.Length - 1].Substring(starts[j], lengths[j]);
-						this.entries.Add(numbers[j], Entry.bfc(this, numbers[j], body));
+						if (!this.entries.ContainsKey(numbers[j]))
+						{
+							this.entries.Add(numbers[j], Entry.bfc(this, numbers[j], body));
+						}
 					}
 				}
 			}
@@ -358,13 +361,14 @@ internal sealed class PdfPageReader
 			}
 			else if (restart > -1L)
 			{
-				input.Position = restart + 1L;
+				input.Position = restart;
 				matched = 1L;
 				restart = -1L;
 			}
 			else
 			{
-				matched = 0L;
+				// The byte that broke the match may itself start the pattern.
+				matched = (ushort)current == pattern[0] ? 1L : 0L;
 			}
 		}
 		if (found == -1L)

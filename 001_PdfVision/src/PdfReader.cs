@@ -94,7 +94,7 @@ internal sealed class PdfReader
 	public void LoadFromFile(string path)
 	{
 		SourcePath = path;
-		FileStream fileStream = File.OpenRead(path);
+		using FileStream fileStream = File.OpenRead(path);
 		PdfPageReader pageReader = new PdfPageReader(fileStream);
 		pageReader.AddProgressHandler(new ProgressHandler(RaiseProgress));
 		pageReader.BuildIndex();

@@ -63,7 +63,7 @@ internal static class StringCipher
 			{
 				using (CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoTransform, CryptoStreamMode.Read))
 				{
-					readCount = cryptoStream.Read(plainBytes, 0, plainBytes.Length);
+					readCount = cryptoStream.ReadAtLeast(plainBytes, plainBytes.Length, false);
 					memoryStream.Close();
 					cryptoStream.Close();
 				}

@@ -51,8 +51,9 @@ internal sealed class TextBuilder
 	}
 	private byte[] Resize(int size, bool keepData)
 	{
-		// Rounds up to a multiple of the current capacity: capacity 512 and size 700 give 1024.
-		int newCapacity = (size + capacity - 1) / capacity * capacity;
+		// Rounds up to a multiple of the current capacity: capacity 512 and size 700 give 1024. A
+		// zero capacity grows to size.
+		int newCapacity = capacity == 0 ? size : (size + capacity - 1) / capacity * capacity;
 		byte[] array = new byte[newCapacity];
 		if (keepData)
 		{
@@ -157,10 +158,7 @@ internal sealed class TextBuilder
 			Array.Copy(previous, 0, Data, 0, Length);
 		}
 		Array.Copy(other.Data, 0, Data, position, other.Length);
-		if (inside)
-		{
-			Length += count;
-		}
+		Length += count;
 	}
 	public void InsertString(string text)
 	{
@@ -413,7 +411,7 @@ internal sealed class TextBuilder
 		// Deleting first stops OpenWrite from leaving old bytes past the new end when the content
 		// shrinks.
 		File.Delete(path);
-		FileStream fileStream = File.OpenWrite(path);
+		using FileStream fileStream = File.OpenWrite(path);
 		fileStream.Write(Data, 0, Length);
 		fileStream.Close();
 		return 0;
@@ -422,7 +420,7 @@ internal sealed class TextBuilder
 	{
 		string path = StringTable.cgp(-485972954);
 		File.Delete(path);
-		FileStream fileStream = File.OpenWrite(path);
+		using FileStream fileStream = File.OpenWrite(path);
 		fileStream.Write(Data, 0, Length);
 		fileStream.Close();
 		return 0;

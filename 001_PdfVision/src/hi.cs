@@ -98,10 +98,10 @@ internal sealed class LayoutState
             Points.Add(new Measure(((Measure)(n.Points[i])).Scale, ((Measure)(n.Points[i])).Width, ((Measure)(n.Points[i])).Height));
         Strokes.Clear();
         for (int i = 0; i < n.Strokes.Count; i++)
-            Strokes.Add(new Segment(((Segment)(n.Strokes[i])).bse, ((Segment)(n.Strokes[i])).bse, ((Segment)(n.Strokes[i])).bsf, ((Segment)(n.Strokes[i])).bsg, ((Segment)(n.Strokes[i])).bsh, ((Segment)(n.Strokes[i])).bsi, ((Segment)(n.Strokes[i])).bsj));
+            Strokes.Add(new Segment(((Segment)(n.Strokes[i])).bse, ((Segment)(n.Strokes[i])).bsk, ((Segment)(n.Strokes[i])).bsf, ((Segment)(n.Strokes[i])).bsg, ((Segment)(n.Strokes[i])).bsh, ((Segment)(n.Strokes[i])).bsi, ((Segment)(n.Strokes[i])).bsj));
         Labels.Clear();
         for (int i = 0; i < n.Labels.Count; i++)
-            Labels.Add(new Segment(((Segment)(n.Labels[i])).bse, ((Segment)(n.Labels[i])).bse, ((Segment)(n.Labels[i])).bsf, ((Segment)(n.Labels[i])).bsg, ((Segment)(n.Labels[i])).bsh, ((Segment)(n.Labels[i])).bsi, ((Segment)(n.Labels[i])).bsj));
+            Labels.Add(new Segment(((Segment)(n.Labels[i])).bse, ((Segment)(n.Labels[i])).bsk, ((Segment)(n.Labels[i])).bsf, ((Segment)(n.Labels[i])).bsg, ((Segment)(n.Labels[i])).bsh, ((Segment)(n.Labels[i])).bsi, ((Segment)(n.Labels[i])).bsj));
         Patches.Clear();
         for (int i = 0; i < n.Patches.Count; i++)
             Patches.Add(new Segment(((Segment)(n.Patches[i])).bse, ((Segment)(n.Patches[i])).bsk, ((Segment)(n.Patches[i])).bsf, ((Segment)(n.Patches[i])).bsg, ((Segment)(n.Patches[i])).bsh, ((Segment)(n.Patches[i])).bsi, ((Segment)(n.Patches[i])).bsj));

@@ -109,7 +109,8 @@ namespace SautinSoft.PdfVision
                 if (options.Quality != null)
                 {
                     using (MemoryStream ms = new MemoryStream(retval))
-                        retval = ToJpeg(SKBitmap.Decode(ms), options.Quality.Value);
+                    using (SKBitmap bmp = SKBitmap.Decode(ms))
+                        retval = ToJpeg(bmp, options.Quality.Value);
                 }
             return retval;
         }
@@ -347,15 +348,14 @@ namespace SautinSoft.PdfVision
                 // The number is the index plus one, padded to four digits, so index 0 of "a.pdf"
                 // becomes "a_page0001.pdf".
                 outputfile = Regex.Replace(outputfile, @"\.pdf", "_page" + (i + 1).ToString("0000") + ".pdf", RegexOptions.IgnoreCase);
-                // File.OpenWrite does not truncate. Writing over a longer existing file of the
-                // same name can leave its extra bytes at the end.
-                var outFs = File.OpenWrite(outFolder + @"\" + outputfile);
+                // File.Create truncates an existing file of the same name.
+                using var outFs = File.Create(Path.Combine(outFolder, outputfile));
 
 
                 // Each page gets its own writer and its own source stream, so each output file
                 // holds exactly one page.
                 PdfStreamWriter writer = new PdfStreamWriter(outFs, PdfVersion);
-                FileStream fs = File.OpenRead(pdfDocument.SourcePath);
+                using FileStream fs = File.OpenRead(pdfDocument.SourcePath);
                 writer.MergeToNewDoc(fs, new int[] { i });
                 writer.Merge();
                 fs.Close();
@@ -415,6 +415,7 @@ namespace SautinSoft.PdfVision
                 }
                 catch (Exception)
                 {
+                    output.Close();
                     retVal = 1;
                     return retVal;
                 }
@@ -431,6 +432,10 @@ namespace SautinSoft.PdfVision
             catch
             {
                 return 3;
+            }
+            finally
+            {
+                output.Close();
             }
         }
 
@@ -462,6 +467,7 @@ namespace SautinSoft.PdfVision
             }
             catch (Exception)
             {
+                fs.Close();
                 return 2;
             }
 

@@ -174,7 +174,7 @@ namespace PDF_Vision.Net___demo
                 await Task.Run(() => pdfVision.ConvertHtmlToPdf(inpFile, outFile, options));
                 ProcessStartInfo processStartInfo = new ProcessStartInfo
                 {
-                    FileName = OutputPdf,
+                    FileName = outFile,
                     UseShellExecute = true
                 };
                 // The shell opens the PDF in the default viewer. This runs only if the conversion
@@ -198,7 +198,7 @@ namespace PDF_Vision.Net___demo
                 await Task.Run(() => pdfVision.ConvertImageToPdf(inpFiles, outFile));
                 ProcessStartInfo processStartInfo = new ProcessStartInfo
                 {
-                    FileName = OutputPdf,
+                    FileName = outFile,
                     UseShellExecute = true
                 };
                 Process.Start(processStartInfo);
@@ -216,7 +216,16 @@ namespace PDF_Vision.Net___demo
             // MergePdf reports its outcome as an int instead of throwing. 1, 2 and 3 get their own
             // messages below. Any other value keeps "Merged successfully!", and the file is opened
             // only for 0 and 4.
-            int result = await Task.Run(() => pdfVision.MergePdf(inpFiles, outFile));
+            int result;
+            try
+            {
+                result = await Task.Run(() => pdfVision.MergePdf(inpFiles, outFile));
+            }
+            catch
+            {
+                // A merge that throws is reported like one that fails.
+                result = 3;
+            }
 
             string message = "Merged successfully!";
 
@@ -232,10 +241,17 @@ namespace PDF_Vision.Net___demo
             {
                 ProcessStartInfo processStartInfo = new ProcessStartInfo
                 {
-                    FileName = OutputPdf,
+                    FileName = outFile,
                     UseShellExecute = true
                 };
-                Process.Start(processStartInfo);
+                // The merge succeeded, so a missing viewer leaves the status as it is.
+                try
+                {
+                    Process.Start(processStartInfo);
+                }
+                catch
+                {
+                }
             }
         }
         private bool CheckOutputPdfPath()
