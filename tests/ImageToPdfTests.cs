@@ -110,7 +110,6 @@ namespace PdfVision.Tests
             vision.ConvertImageToPdf(new[] { Path.Combine(folder, "d.gif"), Path.Combine(folder, "missing.png") }, pdf);
             Assert.Equal(1, PageCount(Text(File.ReadAllBytes(pdf))));
         }
-    
 
         [Fact]
         public void TheTextBufferGrowsFromEmptyAndKeepsBytesInsertedPastItsEnd()

@@ -61,7 +61,6 @@ namespace PdfVision.Tests
             Assert.Contains("/Count 0", Encoding.Latin1.GetString(fromBytes));
             Assert.Contains("/Count 0", Encoding.Latin1.GetString(fromFiles));
         }
-    
 
         [Fact]
         public void MergeClosesTheOutputFile()

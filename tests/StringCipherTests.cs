@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PdfVision.Tests
 {
-    // The string cipher and the block chaining under it.
+    // The block chaining under the string cipher.
     public class StringCipherTests
     {
         [Fact]
