@@ -116,7 +116,7 @@ internal sealed class ImageToPdfWriter
         new PdfPartBase(context) { State = RunState.Info };
         new PdfPartBase(context) { State = RunState.Header };
         new PdfPartBase(context) { State = RunState.Document };
-        ImageToPdfWriter2 catalog = new ImageToPdfWriter2(context, options, serial);
+        PdfCatalog catalog = new PdfCatalog(context, options, serial);
         catalog.Reconfigure(context, images, options);
         offsets = new long[context.Objects.Count];
     }

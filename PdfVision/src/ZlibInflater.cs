@@ -20,8 +20,8 @@ internal sealed class ZlibInflater
 	private BitBuffer input;
 	private OutputWindow output;
 	private DynamicHuffmanTable dynamicTable;
-	private HuffmanTable2 literalTree;
-	private HuffmanTable2 distanceTree;
+	private HuffmanTree literalTree;
+	private HuffmanTree distanceTree;
 	private Adler32 adler;
 	public ZlibInflater()
 		: this(false)
@@ -296,8 +296,8 @@ internal sealed class ZlibInflater
 				mode = 3;
 				break;
 			case 1:
-				literalTree = HuffmanTable2.FixedLiteralTree;
-				distanceTree = HuffmanTable2.FixedDistanceTree;
+				literalTree = HuffmanTree.FixedLiteralTree;
+				distanceTree = HuffmanTree.FixedDistanceTree;
 				mode = 7;
 				break;
 			case 2:

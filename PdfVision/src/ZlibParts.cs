@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// The parts that ZlibInflater, HuffmanTable2 and DeflateCompressor are built on. Only these
+/// The parts that ZlibInflater, HuffmanTree and DeflateCompressor are built on. Only these
 /// fragments use them, and no job reaches them. Adler32 is computed for real; the bit input, the
 /// output window, the dynamic table reader, the stream source and the Huffman block writer are
 /// zlib internals that are not part of these sources, so they throw.
@@ -129,12 +129,12 @@ internal sealed class DynamicHuffmanTable
 		throw new NotSupportedException("The inflate dynamic table reader is not part of these sources.");
 	}
 
-	public HuffmanTable2 vw()
+	public HuffmanTree vw()
 	{
 		throw new NotSupportedException("The inflate dynamic table reader is not part of these sources.");
 	}
 
-	public HuffmanTable2 vx()
+	public HuffmanTree vx()
 	{
 		throw new NotSupportedException("The inflate dynamic table reader is not part of these sources.");
 	}

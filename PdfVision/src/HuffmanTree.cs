@@ -5,9 +5,9 @@ using System;
 /// non-negative entry packs symbol &lt;&lt; 4 | length. A negative entry holds a subtable offset
 /// and its bit width for codes of 10 to 15 bits.
 /// </summary>
-internal sealed class HuffmanTable2
+internal sealed class HuffmanTree
 {
-	static HuffmanTable2()
+	static HuffmanTree()
 	{
 		try
 		{
@@ -30,14 +30,14 @@ internal sealed class HuffmanTable2
 			{
 				lengths[index++] = 8;
 			}
-			HuffmanTable2.FixedLiteralTree = new HuffmanTable2(lengths);
+			HuffmanTree.FixedLiteralTree = new HuffmanTree(lengths);
 			lengths = new byte[32];
 			index = 0;
 			while (index < 32)
 			{
 				lengths[index++] = 5;
 			}
-			HuffmanTable2.FixedDistanceTree = new HuffmanTable2(lengths);
+			HuffmanTree.FixedDistanceTree = new HuffmanTree(lengths);
 		}
 		catch (Exception)
 		{
@@ -45,7 +45,7 @@ internal sealed class HuffmanTable2
 		}
 	}
 
-	public HuffmanTable2(byte[] codeLengths)
+	public HuffmanTree(byte[] codeLengths)
 	{
 		this.BuildTable(codeLengths);
 	}
@@ -186,7 +186,7 @@ internal sealed class HuffmanTable2
 
 	private short[] table;
 
-	public static HuffmanTable2 FixedLiteralTree;
+	public static HuffmanTree FixedLiteralTree;
 
-	public static HuffmanTable2 FixedDistanceTree;
+	public static HuffmanTree FixedDistanceTree;
 }

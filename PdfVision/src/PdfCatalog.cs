@@ -3,7 +3,7 @@ using System.Collections;
 /// <summary>
 /// Writes the document catalog that refers to the page tree.
 /// </summary>
-internal sealed class ImageToPdfWriter2 : PdfPartBase
+internal sealed class PdfCatalog : PdfPartBase
 {
     PdfPageBuilder pageBuilder;
 
@@ -14,7 +14,7 @@ internal sealed class ImageToPdfWriter2 : PdfPartBase
     /// used to sequential numbering of future objects.</param>
     /// <param name="options">Conversion options.</param>
     /// <param name="path">Value passed to the page builder.</param>
-    public ImageToPdfWriter2(RenderContext context, SautinSoft.PdfVision.ImageToPdfOptions options, string path) : base(context)
+    public PdfCatalog(RenderContext context, SautinSoft.PdfVision.ImageToPdfOptions options, string path) : base(context)
     {
         // The state must be Catalog because the trailer finds the catalog with
         // FindObject(RunState.Catalog).

@@ -1,0 +1,29 @@
+using System;
+using System.Collections;
+using System.IO;
+
+internal abstract class ProgressHooks
+{
+    /// <summary>
+    /// Both delegates are public fields and may be null; invoking a null one throws
+    /// NullReferenceException.
+    /// </summary>
+    public ValidateCallback OnValidate;
+
+    public CompleteCallback OnComplete;
+
+    public abstract void SetEnabled(bool enabled);
+
+    /// <summary>
+    /// Starts the pass that OnComplete ends.
+    /// </summary>
+    public abstract void __naf9a5a1f848f110a464918f9();
+
+    protected ProgressHooks()
+    {
+    }
+
+    public delegate void CompleteCallback();
+
+    public delegate bool ValidateCallback(Cell[][] cells);
+}
