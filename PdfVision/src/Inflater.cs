@@ -13,7 +13,7 @@ sealed class Inflater
     internal int CodeLengthIndex;
 
     internal int[] CodeLengths;
-    internal gw CurrentTree;
+    internal InflateCodes CurrentTree;
 
     internal int LastBlock;
 
@@ -68,28 +68,28 @@ sealed class Inflater
 	if (State == 4 || State == 5)
 	    CodeLengths = null;
 	if (State == 6)
-	    CurrentTree.bvu(s);
+	    CurrentTree.Free(s);
 
 	State = 0;
 	BitCount = 0;
 	BitBuffer = 0;
 	WindowReadPos = WindowWritePos = 0;
 	// The checksum restarts from the check function's initial value, not from zero.
-	if (ChecksumSource != null) s.bhg = Checksum = s.bhh.Update(0L, null, 0, 0);
+	if (ChecksumSource != null) s.checksum = Checksum = s.adler32.Update(0L, null, 0, 0);
     }
 
     /// <summary>
     /// Copies the local bit buffer and positions back into the fields before returning, so the next
-    /// call resumes exactly here. z.bgx grows by the input bytes consumed since the last save.
+    /// call resumes exactly here. z.totalIn grows by the input bytes consumed since the last save.
     /// </summary>
     private int Suspend(InflaterState z, int r, int k, int m, int n, int p, int q)
     {
 	BitBuffer = k;
 	BitCount = m;
 
-	z.bgw = n;
-	z.bgx += (p - z.bgv);
-	z.bgv = p;
+	z.availableIn = n;
+	z.totalIn += (p - z.nextInIndex);
+	z.nextInIndex = p;
 
 	WindowWritePos = q;
 	return FlushWindow(z, r);
@@ -99,8 +99,8 @@ sealed class Inflater
     {
 	int b, c, i, j;
 
-	int p = z.bgv;
-	int n = z.bgw;
+	int p = z.nextInIndex;
+	int n = z.availableIn;
 
 	int k = BitBuffer;
 	int m = BitCount;
@@ -123,7 +123,7 @@ sealed class Inflater
 		    else return Suspend(z, r, k, m, n, p, q);
 
 		    n--;
-		    k |= (z.bgu[p++] & 0xff) << m;
+		    k |= (z.nextIn[p++] & 0xff) << m;
 		    m += 8;
 		}
 
@@ -154,9 +154,9 @@ sealed class Inflater
 			int[][] tl = new int[1][];
 			int[][] td = new int[1][];
 
-			fl.bmx(bl, bd, tl, td, z);
+			InflateTree.BuildFixed(bl, bd, tl, td, z);
 
-			CurrentTree = new gw(bl[0], bd[0], tl[0], td[0], z);
+			CurrentTree = new InflateCodes(bl[0], bd[0], tl[0], td[0], z);
 		    }
 
 		    k = NumericConversions.ShiftRightSigned(k, 3);
@@ -177,7 +177,7 @@ sealed class Inflater
 		    m -= 3;
 		    State = 9;
 
-		    z.bhc = StringTable.cgp(-485970703);
+		    z.message = StringTable.cgp(-485970703);
 
 		    r = -3;
 		    return Suspend(z, r, k, m, n, p, q);
@@ -191,7 +191,7 @@ sealed class Inflater
 		    else return Suspend(z, r, k, m, n, p, q);
 
 		    n--;
-		    k |= (z.bgu[p++] & 0xff) << m;
+		    k |= (z.nextIn[p++] & 0xff) << m;
 		    m += 8;
 		}
 
@@ -201,7 +201,7 @@ sealed class Inflater
 		{
 		    State = 9;
 
-		    z.bhc = StringTable.cgp(-485970790);
+		    z.message = StringTable.cgp(-485970790);
 
 		    r = -3;
 		    return Suspend(z, r, k, m, n, p, q);
@@ -259,7 +259,7 @@ sealed class Inflater
 		// the free window space.
 		if (b > n) b = n;
 		if (b > f) b = f;
-		Array.Copy(z.bgu, p, Window, q, b);
+		Array.Copy(z.nextIn, p, Window, q, b);
 
 		p += b;
 		n -= b;
@@ -279,7 +279,7 @@ sealed class Inflater
 		    else return Suspend(z, r, k, m, n, p, q);
 
 		    n--;
-		    k |= (z.bgu[p++] & 0xff) << m;
+		    k |= (z.nextIn[p++] & 0xff) << m;
 		    m += 8;
 		}
 
@@ -291,7 +291,7 @@ sealed class Inflater
 		{
 		    State = 9;
 
-		    z.bhc = StringTable.cgp(-485970755);
+		    z.message = StringTable.cgp(-485970755);
 
 		    r = -3;
 		    return Suspend(z, r, k, m, n, p, q);
@@ -319,7 +319,7 @@ sealed class Inflater
 			else return Suspend(z, r, k, m, n, p, q);
 
 			n--;
-			k |= (z.bgu[p++] & 0xff) << m;
+			k |= (z.nextIn[p++] & 0xff) << m;
 			m += 8;
 		    }
 
@@ -338,7 +338,7 @@ sealed class Inflater
 		// Requests a 7-bit root lookup. State 5 reads whatever bit count the call leaves here.
 		TreeDepth[0] = 7;
 
-		b = fl.bmx(CodeLengths, TreeDepth, DistanceTableBits, LookupTable, z);
+		b = InflateTree.BuildBitLengths(CodeLengths, TreeDepth, DistanceTableBits, LookupTable, z);
 
 		if (b != 0)
 		{
@@ -376,7 +376,7 @@ sealed class Inflater
 			    else return Suspend(z, r, k, m, n, p, q);
 
 			    n--;
-			    k |= (z.bgu[p++] & 0xff) << m;
+			    k |= (z.nextIn[p++] & 0xff) << m;
 			}
 
 			// Table entries are triples: offset 1 holds the bit length of the code and offset 2
@@ -404,7 +404,7 @@ sealed class Inflater
 				else return Suspend(z, r, k, m, n, p, q);
 
 				n--;
-				k |= (z.bgu[p++] & 0xff) << m;
+				k |= (z.nextIn[p++] & 0xff) << m;
 			    }
 
 			    k = NumericConversions.ShiftRightSigned(k, b);
@@ -427,7 +427,7 @@ sealed class Inflater
 
 				State = 9;
 
-				z.bhc = StringTable.cgp(-485970857);
+				z.message = StringTable.cgp(-485970857);
 
 				r = -3;
 				return Suspend(z, r, k, m, n, p, q);
@@ -454,7 +454,7 @@ sealed class Inflater
 		    md[0] = 6;
 
 		    b = HeaderCounts;
-		    b = fl.bmx(257 + (b & 0x1f),
+		    b = InflateTree.BuildDynamic(257 + (b & 0x1f),
 			1 + ((b >> 5) & 0x1f),
 			CodeLengths, ml, md, tl, td, LookupTable, z);
 
@@ -471,7 +471,7 @@ sealed class Inflater
 			return Suspend(z, r, k, m, n, p, q);
 		    }
 
-		    CurrentTree = new gw(ml[0], md[0],
+		    CurrentTree = new InflateCodes(ml[0], md[0],
 			LookupTable, tl[0], LookupTable, td[0], z);
 
 		    CodeLengths = null;
@@ -486,22 +486,22 @@ sealed class Inflater
 		BitBuffer = k;
 		BitCount = m;
 
-		z.bgw = n;
-		z.bgx += (p - z.bgv);
-		z.bgv = p;
+		z.availableIn = n;
+		z.totalIn += (p - z.nextInIndex);
+		z.nextInIndex = p;
 
 		WindowWritePos = q;
 
-		if ((r = CurrentTree.bvu(this, z, r)) != 1)
+		if ((r = CurrentTree.Process(this, z, r)) != 1)
 		{
 		    return FlushWindow(z, r);
 		}
 
 		r = 0;
-		CurrentTree.bvu(z);
+		CurrentTree.Free(z);
 
-		p = z.bgv;
-		n = z.bgw;
+		p = z.nextInIndex;
+		n = z.availableIn;
 
 		k = BitBuffer;
 		m = BitCount;
@@ -571,27 +571,27 @@ sealed class Inflater
   }
 
   /// <summary>
-  /// Copies pending window bytes to the output, limited by z.bha. A pending -5 becomes 0 once any
+  /// Copies pending window bytes to the output, limited by z.availableOut. A pending -5 becomes 0 once any
   /// byte moves. The checksum covers exactly the bytes copied.
   /// </summary>
   internal int FlushWindow(InflaterState z, int r)
   {
     int n;
 
-    int p = z.bgz;
+    int p = z.nextOutIndex;
     int q = WindowReadPos;
 
     n = (q <= WindowWritePos ? WindowWritePos : WindowSize) - q;
 
-    if (n > z.bha) n = z.bha;
+    if (n > z.availableOut) n = z.availableOut;
 
     if (n != 0 && r == -5) r = 0;
-    z.bha -= n;
-    z.bhb += n;
+    z.availableOut -= n;
+    z.totalOut += n;
 
-    if (ChecksumSource != null) z.bhg = Checksum = z.bhh.Update(Checksum, Window, q, n);
+    if (ChecksumSource != null) z.checksum = Checksum = z.adler32.Update(Checksum, Window, q, n);
 
-    Array.Copy(Window, q, z.bgy, p, n);
+    Array.Copy(Window, q, z.nextOut, p, n);
 
     p += n;
     q += n;
@@ -605,22 +605,22 @@ sealed class Inflater
 
       n = WindowWritePos - q;
 
-      if (n > z.bha) n = z.bha;
+      if (n > z.availableOut) n = z.availableOut;
 
       if (n != 0 && r == -5) r = 0;
 
-      z.bha -= n;
-      z.bhb += n;
+      z.availableOut -= n;
+      z.totalOut += n;
 
-      if (ChecksumSource != null) z.bhg = Checksum = z.bhh.Update(Checksum, Window, q, n);
+      if (ChecksumSource != null) z.checksum = Checksum = z.adler32.Update(Checksum, Window, q, n);
 
-      Array.Copy(Window, q, z.bgy, p, n);
+      Array.Copy(Window, q, z.nextOut, p, n);
 
       p += n;
       q += n;
     }
 
-    z.bgz = p;
+    z.nextOutIndex = p;
     WindowReadPos = q;
 
     return r;

@@ -2,7 +2,7 @@ using System.IO;
 
 /// <summary>
 /// BinaryReader that feeds InnerStream through InflaterState in BufferSize chunks. nowrap, set by
-/// the constructor used, picks bhl or bhj in ReadData.
+/// the constructor used, picks Inflate or RawInflate in ReadData.
 /// </summary>
 internal sealed class InflaterReader : BinaryReader
 {
@@ -10,22 +10,22 @@ internal sealed class InflaterReader : BinaryReader
 	{
 		this.ResetBuffer();
 		this.InnerStream = stream;
-		this.Inflater.bhi();
+		this.Inflater.InflateInit();
 		this.nowrap = false;
-		this.Inflater.bgu = this.inputBuffer;
-		this.Inflater.bgv = 0;
-		this.Inflater.bgw = 0;
+		this.Inflater.nextIn = this.inputBuffer;
+		this.Inflater.nextInIndex = 0;
+		this.Inflater.availableIn = 0;
 	}
 
 	public InflaterReader(Stream stream, int iSizeData) : base(stream)
 	{
 		this.ResetBuffer();
 		this.InnerStream = stream;
-		this.Inflater.bhk(iSizeData);
+		this.Inflater.RawInflateInit(iSizeData);
 		this.nowrap = true;
-		this.Inflater.bgu = this.inputBuffer;
-		this.Inflater.bgv = 0;
-		this.Inflater.bgw = 0;
+		this.Inflater.nextIn = this.inputBuffer;
+		this.Inflater.nextInIndex = 0;
+		this.Inflater.availableIn = 0;
 	}
 
 	internal void ResetBuffer()
@@ -46,12 +46,12 @@ internal sealed class InflaterReader : BinaryReader
 
 	public long TotalBytesIn()
 	{
-		return this.Inflater.bgx;
+		return this.Inflater.totalIn;
 	}
 
 	public long TotalBytesOut()
 	{
-		return this.Inflater.bhb;
+		return this.Inflater.totalOut;
 	}
 
 	public override int Read()
@@ -69,31 +69,31 @@ internal sealed class InflaterReader : BinaryReader
 		{
 			return 0;
 		}
-		this.Inflater.bgy = buffer;
-		this.Inflater.bgz = offset;
-		this.Inflater.bha = count;
+		this.Inflater.nextOut = buffer;
+		this.Inflater.nextOutIndex = offset;
+		this.Inflater.availableOut = count;
 		int status;
 		do
 		{
-			// Refill only when bgw reaches 0 and input isn't exhausted. A -1 from ReadStream marks
+			// Refill only when availableIn reaches 0 and input isn't exhausted. A -1 from ReadStream marks
 			// the end of input.
-			if (this.Inflater.bgw == 0 && !this.EndOfInput)
+			if (this.Inflater.availableIn == 0 && !this.EndOfInput)
 			{
-				this.Inflater.bgv = 0;
-				this.Inflater.bgw = NumericConversions.ReadStream(this.InnerStream, this.inputBuffer, 0, this.BufferSize);
-				if (this.Inflater.bgw == -1)
+				this.Inflater.nextInIndex = 0;
+				this.Inflater.availableIn = NumericConversions.ReadStream(this.InnerStream, this.inputBuffer, 0, this.BufferSize);
+				if (this.Inflater.availableIn == -1)
 				{
-					this.Inflater.bgw = 0;
+					this.Inflater.availableIn = 0;
 					this.EndOfInput = true;
 				}
 			}
 			if (this.nowrap)
 			{
-				status = this.Inflater.bhl(this.Offset);
+				status = this.Inflater.Inflate(this.Offset);
 			}
 			else
 			{
-				status = this.Inflater.bhj(this.Offset);
+				status = this.Inflater.RawInflate(this.Offset);
 			}
 			// At end of input, status -5 gives -1 rather than 0, and so does producing no bytes at
 			// the end of input or of the compressed stream (status 1).
@@ -103,15 +103,15 @@ internal sealed class InflaterReader : BinaryReader
 			}
 			if (status != 0 && status != 1)
 			{
-				throw new InflateException((this.nowrap ? StringTable.cgp(-485973440) : StringTable.cgp(-485973321)) + StringTable.cgp(-485973415) + this.Inflater.bhc);
+				throw new InflateException((this.nowrap ? StringTable.cgp(-485973440) : StringTable.cgp(-485973321)) + StringTable.cgp(-485973415) + this.Inflater.message);
 			}
-			if ((this.EndOfInput || status == 1) && this.Inflater.bha == count)
+			if ((this.EndOfInput || status == 1) && this.Inflater.availableOut == count)
 			{
 				return -1;
 			}
 		}
-		while (this.Inflater.bha == count && status == 0);
-		return count - this.Inflater.bha;
+		while (this.Inflater.availableOut == count && status == 0);
+		return count - this.Inflater.availableOut;
 	}
 
 	/// <summary>

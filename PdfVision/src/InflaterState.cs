@@ -1,47 +1,46 @@
 using System;
 
 /// <summary>
-/// The zlib stream state that Inflater and InflaterReader work on: bgu the input, bgv its index,
-/// bgw the bytes available, bgx the total read; bgy the output, bgz its index, bha the room left,
-/// bhb the total written; bhc the last message; bhg the running checksum that bhh computes. The
+/// The zlib stream state that Inflater and InflaterReader work on: the input and output buffers
+/// with their indexes, counts and totals, the last message and the running checksum. The
 /// zlib stream driver (init, inflate and deflate calls) is not part of these sources, so its
 /// methods throw. No job reaches them.
 /// </summary>
 internal sealed class InflaterState
 {
-	public byte[] bgu;
-	public int bgv;
-	public int bgw;
-	public long bgx;
-	public byte[] bgy;
-	public int bgz;
-	public int bha;
-	public long bhb;
-	public string bhc;
-	public long bhg;
-	public Adler32Checksum bhh = new Adler32Checksum();
+	public byte[] nextIn;
+	public int nextInIndex;
+	public int availableIn;
+	public long totalIn;
+	public byte[] nextOut;
+	public int nextOutIndex;
+	public int availableOut;
+	public long totalOut;
+	public string message;
+	public long checksum;
+	public Adler32Checksum adler32 = new Adler32Checksum();
 
-	public int bhi()
+	public int InflateInit()
 	{
 		throw new NotSupportedException("The zlib stream driver (inflate init) is not part of these sources.");
 	}
 
-	public int bhk(int windowBits)
+	public int RawInflateInit(int windowBits)
 	{
 		throw new NotSupportedException("The zlib stream driver (raw inflate init) is not part of these sources.");
 	}
 
-	public int bhl(int flush)
+	public int Inflate(int flush)
 	{
 		throw new NotSupportedException("The zlib stream driver (inflate) is not part of these sources.");
 	}
 
-	public int bhj(int flush)
+	public int RawInflate(int flush)
 	{
 		throw new NotSupportedException("The zlib stream driver (raw inflate) is not part of these sources.");
 	}
 
-	public int bhj(int level, int strategy)
+	public int DeflateParams(int level, int strategy)
 	{
 		throw new NotSupportedException("The zlib stream driver (deflate parameters) is not part of these sources.");
 	}
@@ -50,7 +49,7 @@ internal sealed class InflaterState
 /// <summary>
 /// The decoder of one block's codes that Inflater hands the data to; not part of these sources.
 /// </summary>
-internal sealed class gw
+internal sealed class InflateCodes
 {
 	private int literalBits;
 	private int distanceBits;
@@ -59,12 +58,12 @@ internal sealed class gw
 	private int[] distanceTree;
 	private int distanceIndex;
 
-	public gw(int literalBits, int distanceBits, int[] literalTree, int[] distanceTree, InflaterState z)
+	public InflateCodes(int literalBits, int distanceBits, int[] literalTree, int[] distanceTree, InflaterState z)
 		: this(literalBits, distanceBits, literalTree, 0, distanceTree, 0, z)
 	{
 	}
 
-	public gw(int literalBits, int distanceBits, int[] literalTree, int literalIndex, int[] distanceTree, int distanceIndex, InflaterState z)
+	public InflateCodes(int literalBits, int distanceBits, int[] literalTree, int literalIndex, int[] distanceTree, int distanceIndex, InflaterState z)
 	{
 		this.literalBits = literalBits;
 		this.distanceBits = distanceBits;
@@ -74,12 +73,12 @@ internal sealed class gw
 		this.distanceIndex = distanceIndex;
 	}
 
-	public int bvu(Inflater blocks, InflaterState z, int r)
+	public int Process(Inflater blocks, InflaterState z, int r)
 	{
 		throw new NotSupportedException("The inflate code decoder is not part of these sources.");
 	}
 
-	public void bvu(InflaterState z)
+	public void Free(InflaterState z)
 	{
 		throw new NotSupportedException("The inflate code decoder is not part of these sources.");
 	}
@@ -89,19 +88,19 @@ internal sealed class gw
 /// The builder of the inflate Huffman trees (fixed, bit lengths, dynamic); not part of these
 /// sources.
 /// </summary>
-internal sealed class fl
+internal sealed class InflateTree
 {
-	public static int bmx(int[] bl, int[] bd, int[][] tl, int[][] td, InflaterState z)
+	public static int BuildFixed(int[] bl, int[] bd, int[][] tl, int[][] td, InflaterState z)
 	{
 		throw new NotSupportedException("The inflate tree builder is not part of these sources.");
 	}
 
-	public static int bmx(int[] c, int[] bb, int[] tb, int[] hp, InflaterState z)
+	public static int BuildBitLengths(int[] c, int[] bb, int[] tb, int[] hp, InflaterState z)
 	{
 		throw new NotSupportedException("The inflate tree builder is not part of these sources.");
 	}
 
-	public static int bmx(int nl, int nd, int[] c, int[] bl, int[] bd, int[] tl, int[] td, int[] hp, InflaterState z)
+	public static int BuildDynamic(int nl, int nd, int[] c, int[] bl, int[] bd, int[] tl, int[] td, int[] hp, InflaterState z)
 	{
 		throw new NotSupportedException("The inflate tree builder is not part of these sources.");
 	}

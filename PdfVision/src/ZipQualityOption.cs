@@ -9,12 +9,12 @@ internal sealed class ZipQualityOption : Table
         if (option == Option.ZIPQUALITY)
         {
             state.chl = values[0].dfh();
-            if ((state.chm & 2) != 0 && state.chk.bhj(state.chl, 0) != 0)
+            if ((state.chm & 2) != 0 && state.chk.DeflateParams(state.chl, 0) != 0)
             {
                 Input.axg(input, input.avy, StringTable.cgp(-485961342), StringTable.cgp(-485961323), new object[]
                 {
                     input.avj,
-                    state.chk.bhc
+                    state.chk.message
                 });
                 return false;
             }
