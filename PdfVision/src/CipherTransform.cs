@@ -29,7 +29,7 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 		// A longer IV is accepted, and only its first blockSize bytes are used.
 		if (rgbIV.Length < this.blockSize)
 		{
-			throw new CryptographicException(string.Format(StringTable.cgp(-485973403), rgbIV.Length, this.blockSize));
+			throw new CryptographicException(string.Format(StringTable.GetString(-485973403), rgbIV.Length, this.blockSize));
 		}
 		this.chainValue = new byte[this.blockSize];
 		Buffer.BlockCopy(rgbIV, 0, this.chainValue, 0, Math.Min(this.blockSize, rgbIV.Length));
@@ -127,7 +127,7 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 			this.TransformCts(input, output);
 			return;
 		default:
-			throw new NotImplementedException(StringTable.cgp(-485973467) + this.Cipher.Mode.ToString());
+			throw new NotImplementedException(StringTable.GetString(-485973467) + this.Cipher.Mode.ToString());
 		}
 	}
 
@@ -191,31 +191,31 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 
 	protected virtual void TransformOfb(byte[] input, byte[] output)
 	{
-		throw new CryptographicException(StringTable.cgp(-485973555));
+		throw new CryptographicException(StringTable.GetString(-485973555));
 	}
 
 	protected virtual void TransformCts(byte[] input, byte[] output)
 	{
-		throw new CryptographicException(StringTable.cgp(-485973512));
+		throw new CryptographicException(StringTable.GetString(-485973512));
 	}
 
 	private void CheckInput(byte[] buffer, int offset, int count)
 	{
 		if (buffer == null)
 		{
-			throw new ArgumentNullException(StringTable.cgp(-485973613));
+			throw new ArgumentNullException(StringTable.GetString(-485973613));
 		}
 		if (offset < 0)
 		{
-			throw new ArgumentOutOfRangeException(StringTable.cgp(-485973586), StringTable.cgp(-485973575));
+			throw new ArgumentOutOfRangeException(StringTable.GetString(-485973586), StringTable.GetString(-485973575));
 		}
 		if (count < 0)
 		{
-			throw new ArgumentOutOfRangeException(StringTable.cgp(-485973581), StringTable.cgp(-485973575));
+			throw new ArgumentOutOfRangeException(StringTable.GetString(-485973581), StringTable.GetString(-485973575));
 		}
 		if (offset > buffer.Length - count)
 		{
-			throw new ArgumentException(StringTable.cgp(-485973682), StringTable.cgp(-485973680));
+			throw new ArgumentException(StringTable.GetString(-485973682), StringTable.GetString(-485973680));
 		}
 	}
 
@@ -223,16 +223,16 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 	{
 		if (this.disposed)
 		{
-			throw new ObjectDisposedException(StringTable.cgp(-485973649));
+			throw new ObjectDisposedException(StringTable.GetString(-485973649));
 		}
 		this.CheckInput(inputBuffer, inputOffset, inputCount);
 		if (outputBuffer == null)
 		{
-			throw new ArgumentNullException(StringTable.cgp(-485973752));
+			throw new ArgumentNullException(StringTable.GetString(-485973752));
 		}
 		if (outputOffset < 0)
 		{
-			throw new ArgumentOutOfRangeException(StringTable.cgp(-485973757), StringTable.cgp(-485973575));
+			throw new ArgumentOutOfRangeException(StringTable.GetString(-485973757), StringTable.GetString(-485973575));
 		}
 		// free is the room left in the output after inputCount bytes. A negative value means the
 		// output is shorter than the input.
@@ -241,7 +241,7 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 		{
 			if (this.Cipher.Padding == PaddingMode.None || this.Cipher.Padding == PaddingMode.Zeros)
 			{
-				throw new CryptographicException(StringTable.cgp(-485973730), StringTable.cgp(-485973680));
+				throw new CryptographicException(StringTable.GetString(-485973730), StringTable.GetString(-485973680));
 			}
 		}
 		// A held-back last block means the output needs one block less than the input.
@@ -249,7 +249,7 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 		{
 			if (0 > free + this.blockSize)
 			{
-				throw new CryptographicException(StringTable.cgp(-485973730), StringTable.cgp(-485973680));
+				throw new CryptographicException(StringTable.GetString(-485973730), StringTable.GetString(-485973680));
 			}
 		}
 		else if (0 > free)
@@ -260,7 +260,7 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 			}
 			else
 			{
-				throw new CryptographicException(StringTable.cgp(-485973730), StringTable.cgp(-485973680));
+				throw new CryptographicException(StringTable.GetString(-485973730), StringTable.GetString(-485973680));
 			}
 		}
 		return this.InternalTransformBlock(inputBuffer, inputOffset, inputCount, outputBuffer, outputOffset);
@@ -284,7 +284,7 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 			// Input must be a whole number of blocks.
 			if (inputCount % this.blockSize != 0)
 			{
-				throw new CryptographicException(StringTable.cgp(-485973727));
+				throw new CryptographicException(StringTable.GetString(-485973727));
 			}
 			blockCount = inputCount / this.blockSize;
 		}
@@ -340,14 +340,14 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 
 	private void ThrowBadPadding(PaddingMode padding, int length, int position)
 	{
-		string text = string.Format(StringTable.cgp(-485973823), padding);
+		string text = string.Format(StringTable.GetString(-485973823), padding);
 		if (length >= 0)
 		{
-			text += string.Format(StringTable.cgp(-485973784), length);
+			text += string.Format(StringTable.GetString(-485973784), length);
 		}
 		if (position >= 0)
 		{
-			text += string.Format(StringTable.cgp(-485973774), position);
+			text += string.Format(StringTable.GetString(-485973774), position);
 		}
 		throw new CryptographicException(text);
 	}
@@ -376,7 +376,7 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 			{
 				if (this.Cipher.Padding == PaddingMode.None)
 				{
-					throw new CryptographicException(StringTable.cgp(-485973867));
+					throw new CryptographicException(StringTable.GetString(-485973867));
 				}
 				// Zeros padding comes from the new array's zero bytes.
 				byte[] padded = new byte[fullLength + this.blockSize];
@@ -441,7 +441,7 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 	{
 		if (inputCount % this.blockSize > 0)
 		{
-			throw new CryptographicException(StringTable.cgp(-485973727));
+			throw new CryptographicException(StringTable.GetString(-485973727));
 		}
 		int total = inputCount;
 		// The block held back by earlier TransformBlock calls adds one block to the result.
@@ -530,7 +530,7 @@ internal abstract class CipherTransform : ICryptoTransform, IDisposable
 	{
 		if (this.disposed)
 		{
-			throw new ObjectDisposedException(StringTable.cgp(-485973649));
+			throw new ObjectDisposedException(StringTable.GetString(-485973649));
 		}
 		this.CheckInput(inputBuffer, inputOffset, inputCount);
 		if (this.Encrypting)

@@ -26,10 +26,10 @@ internal sealed class ContentWriter
     /// <param name="context"></param>
     public void WriteFirstItem(RenderContext context)
     {
-        output.AppendString(StringTable.cgp(-485997741));
+        output.AppendString(StringTable.GetString(-485997741));
         // Needs an object already registered under RunState.Catalog.
         output.AppendString(context.FindObject(RunState.Catalog).GetReference());
-        output.AppendString(StringTable.cgp(-485966875));
+        output.AppendString(StringTable.GetString(-485966875));
     }
 
     /// <summary>
@@ -38,13 +38,13 @@ internal sealed class ContentWriter
     /// <param name="context"></param>
     public void WriteItemCount(RenderContext context)
     {
-        output.AppendString(StringTable.cgp(-485994932));
+        output.AppendString(StringTable.GetString(-485994932));
         // The trailer Size counts object number 0 as well, so it is one more than the declared
         // objects; for example, 7 objects give 8.
         int obj = context.Objects.Count;
         obj += 1;
         output.AppendString(obj.ToString());
-        output.AppendString(StringTable.cgp(-485966875));
+        output.AppendString(StringTable.GetString(-485966875));
     }
 
     /// <summary>
@@ -53,10 +53,10 @@ internal sealed class ContentWriter
     /// <param name="context"></param>
     public void WriteSecondItem(RenderContext context)
     {
-        output.AppendString(StringTable.cgp(-485997728));
+        output.AppendString(StringTable.GetString(-485997728));
         // Needs an object already registered under RunState.Info.
         output.AppendString(context.FindObject(RunState.Info).GetReference());
-        output.AppendString(StringTable.cgp(-485966875));
+        output.AppendString(StringTable.GetString(-485966875));
     }
 
     /// <summary>
@@ -67,9 +67,9 @@ internal sealed class ContentWriter
     {
         // Builds a new buffer each call, so output itself is left unchanged.
         TextBuilder temp = new TextBuilder();
-        temp.AppendString(StringTable.cgp(-485997699));
+        temp.AppendString(StringTable.GetString(-485997699));
         temp.AppendBuffer(output);
-        temp.AppendString(StringTable.cgp(-485966494));
+        temp.AppendString(StringTable.GetString(-485966494));
         return temp;
     }
 }

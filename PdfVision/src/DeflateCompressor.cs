@@ -87,7 +87,7 @@ sealed class DeflateCompressor : DeflateTables
                     progress = DeflateSlow(canFlush, finish);
                     break;
                 default:
-                    throw new InvalidOperationException(StringTable.cgp(-485967102));
+                    throw new InvalidOperationException(StringTable.GetString(-485967102));
             }
         }
         while (stream.IsFlushed() & progress);
@@ -393,7 +393,7 @@ sealed class DeflateCompressor : DeflateTables
         // New input is accepted only after the previous buffer has been fully consumed.
         if (inputOff < inputEnd)
         {
-            throw new System.InvalidOperationException(StringTable.cgp(-485967062));
+            throw new System.InvalidOperationException(StringTable.GetString(-485967062));
         }
         int end = off + len;
         // off > end catches a negative len; end > b.Length catches a range past the array.

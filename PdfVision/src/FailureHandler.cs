@@ -15,7 +15,7 @@ internal sealed class FailureHandler : ErrorHandlerBase
     {
         string message = __n90ff1b2d37e487a25e89b71a();
         // The message reaches Input.axg before session.ayq.cxw() runs and before the throw.
-        Input.axg(session.des(), session.des().avy, StringTable.cgp(-485957628), StringTable.cgp(-485960314), new object[] { message });
+        Input.axg(session.des(), session.des().avy, StringTable.GetString(-485957628), StringTable.GetString(-485960314), new object[] { message });
 
         session.ayq.cxw();
 
@@ -24,7 +24,7 @@ internal sealed class FailureHandler : ErrorHandlerBase
     public override void __n13f3641ddcde3cabe1fc87b2()
     {
         string message = __n90ff1b2d37e487a25e89b71a();
-        Input.axh(session.des(), session.des().avy, StringTable.cgp(-485957628), StringTable.cgp(-485960314), new object[] { message });
+        Input.axh(session.des(), session.des().avy, StringTable.GetString(-485957628), StringTable.GetString(-485960314), new object[] { message });
     }
     Session session;
 }

@@ -41,7 +41,7 @@ internal sealed class HuffmanTree
 		}
 		catch (Exception)
 		{
-			throw new Exception(StringTable.cgp(-485969240));
+			throw new Exception(StringTable.GetString(-485969240));
 		}
 	}
 

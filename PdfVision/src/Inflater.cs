@@ -177,7 +177,7 @@ sealed class Inflater
 		    m -= 3;
 		    State = 9;
 
-		    z.message = StringTable.cgp(-485970703);
+		    z.message = StringTable.GetString(-485970703);
 
 		    r = -3;
 		    return Suspend(z, r, k, m, n, p, q);
@@ -201,7 +201,7 @@ sealed class Inflater
 		{
 		    State = 9;
 
-		    z.message = StringTable.cgp(-485970790);
+		    z.message = StringTable.GetString(-485970790);
 
 		    r = -3;
 		    return Suspend(z, r, k, m, n, p, q);
@@ -291,7 +291,7 @@ sealed class Inflater
 		{
 		    State = 9;
 
-		    z.message = StringTable.cgp(-485970755);
+		    z.message = StringTable.GetString(-485970755);
 
 		    r = -3;
 		    return Suspend(z, r, k, m, n, p, q);
@@ -427,7 +427,7 @@ sealed class Inflater
 
 				State = 9;
 
-				z.message = StringTable.cgp(-485970857);
+				z.message = StringTable.GetString(-485970857);
 
 				r = -3;
 				return Suspend(z, r, k, m, n, p, q);

@@ -103,7 +103,7 @@ internal sealed class InflaterReader : BinaryReader
 			}
 			if (status != 0 && status != 1)
 			{
-				throw new InflateException((this.nowrap ? StringTable.cgp(-485973440) : StringTable.cgp(-485973321)) + StringTable.cgp(-485973415) + this.Inflater.message);
+				throw new InflateException((this.nowrap ? StringTable.GetString(-485973440) : StringTable.GetString(-485973321)) + StringTable.GetString(-485973415) + this.Inflater.message);
 			}
 			if ((this.EndOfInput || status == 1) && this.Inflater.availableOut == count)
 			{

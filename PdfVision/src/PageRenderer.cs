@@ -26,36 +26,36 @@ internal sealed class PageRenderer : PdfPartBase
 		elementCollection = collection;
 		Output = new SummarySection(context);
 		elements = elementList;
-		OutputLog.AppendString(StringTable.cgp(-485969865));
+		OutputLog.AppendString(StringTable.GetString(-485969865));
 		LogHeaderInfo(context);
 	}
 	public void LogOutputInfo(RenderContext context)
 	{
-		OutputLog.AppendString(StringTable.cgp(-485967910));
+		OutputLog.AppendString(StringTable.GetString(-485967910));
 		OutputLog.AppendString(Output.GetReference());
-		OutputLog.AppendString(StringTable.cgp(-485966875));
+		OutputLog.AppendString(StringTable.GetString(-485966875));
 	}
 	private void LogHeaderInfo(RenderContext context)
 	{
-		OutputLog.AppendString(StringTable.cgp(-485967893));
+		OutputLog.AppendString(StringTable.GetString(-485967893));
 		OutputLog.AppendString(context.FindObject(RunState.Header).GetReference());
-		OutputLog.AppendString(StringTable.cgp(-485966875));
+		OutputLog.AppendString(StringTable.GetString(-485966875));
 	}
 	public void LogPageSize(double width, double height)
 	{
-		OutputLog.AppendString(StringTable.cgp(-485967878));
+		OutputLog.AppendString(StringTable.GetString(-485967878));
 		// CultureInfo(string.Empty) is the invariant culture, so the number format does not depend
 		// on the machine locale.
-		OutputLog.AppendString(width.ToString(StringTable.cgp(-485972825), new CultureInfo(string.Empty)));
-		OutputLog.AppendString(StringTable.cgp(-485958174));
-		OutputLog.AppendString(height.ToString(StringTable.cgp(-485972825), new CultureInfo(string.Empty)));
-		OutputLog.AppendString(StringTable.cgp(-485968000));
+		OutputLog.AppendString(width.ToString(StringTable.GetString(-485972825), new CultureInfo(string.Empty)));
+		OutputLog.AppendString(StringTable.GetString(-485958174));
+		OutputLog.AppendString(height.ToString(StringTable.GetString(-485972825), new CultureInfo(string.Empty)));
+		OutputLog.AppendString(StringTable.GetString(-485968000));
 	}
 	public void LogDocumentInfo(RenderContext context)
 	{
-		OutputLog.AppendString(StringTable.cgp(-485967975));
+		OutputLog.AppendString(StringTable.GetString(-485967975));
 		OutputLog.AppendString(context.FindObject(RunState.Document).GetReference());
-		OutputLog.AppendString(StringTable.cgp(-485966875));
+		OutputLog.AppendString(StringTable.GetString(-485966875));
 	}
 	public int Convert(RenderContext context, PageContent page, int pageIndex, ImageToPdfOptions options)
 	{
@@ -72,7 +72,7 @@ internal sealed class PageRenderer : PdfPartBase
 		{
 			return;
 		}
-		OutputLog.AppendString(StringTable.cgp(-485967957));
+		OutputLog.AppendString(StringTable.GetString(-485967957));
 		// Node 0 is skipped, and every later node is logged as an image region.
 		for (int i = 1; i < count; i++)
 		{
@@ -81,13 +81,13 @@ internal sealed class PageRenderer : PdfPartBase
 			region.om(entry.scale, entry.height, entry.width, entry.height - entry.shift);
 			region.om(entry.text);
 			OutputLog.AppendString(region.GetReference());
-			OutputLog.AppendString(StringTable.cgp(-485958174));
+			OutputLog.AppendString(StringTable.GetString(-485958174));
 		}
 		// Removes the first count - 1 nodes, leaving only the former last node.
 		for (int j = 1; j < count; j++)
 		{
 			layoutState.Nodes.RemoveAt(0);
 		}
-		OutputLog.AppendString(StringTable.cgp(-485967940));
+		OutputLog.AppendString(StringTable.GetString(-485967940));
 	}
 }

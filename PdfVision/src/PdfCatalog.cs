@@ -19,7 +19,7 @@ internal sealed class PdfCatalog : PdfPartBase
         // The state must be Catalog because the trailer finds the catalog with
         // FindObject(RunState.Catalog).
         State = RunState.Catalog;
-        OutputLog.AppendString(StringTable.cgp(-485966911));
+        OutputLog.AppendString(StringTable.GetString(-485966911));
         // The page builder must exist before WriteDocument, which writes a reference to it.
         pageBuilder = new PdfPageBuilder(context, options, path);
         WriteDocument();
@@ -27,9 +27,9 @@ internal sealed class PdfCatalog : PdfPartBase
 
     public void WriteDocument()
     {
-        OutputLog.AppendString(StringTable.cgp(-485966889));
+        OutputLog.AppendString(StringTable.GetString(-485966889));
         OutputLog.AppendString(pageBuilder.GetReference());
-        OutputLog.AppendString(StringTable.cgp(-485966875));
+        OutputLog.AppendString(StringTable.GetString(-485966875));
     }
 
     public void Reconfigure(RenderContext context, ArrayList items, SautinSoft.PdfVision.ImageToPdfOptions options)

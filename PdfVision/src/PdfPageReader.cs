@@ -83,10 +83,10 @@ internal sealed class PdfPageReader
 				{
 					line = reader.ReadLine();
 				}
-				match = System.Text.RegularExpressions.Regex.Match(line, StringTable.cgp(-485995642), System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
+				match = System.Text.RegularExpressions.Regex.Match(line, StringTable.GetString(-485995642), System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
 				if (match.Success)
 				{
-					number = System.Int32.Parse(match.Groups[StringTable.cgp(-485995603)].Value);
+					number = System.Int32.Parse(match.Groups[StringTable.GetString(-485995603)].Value);
 					if (!this.entries.ContainsKey(number))
 					{
 						this.entries.Add(number, Entry.bfc(this, number, offset));
@@ -104,7 +104,7 @@ internal sealed class PdfPageReader
 				{
 					Entry container = (Entry)this.entries[containerNumber];
 					string content = container.bfd();
-					count = container.bfc(StringTable.cgp(-485995610));
+					count = container.bfc(StringTable.GetString(-485995610));
 					if (count < 1 || count > content.Length)
 					{
 						throw new InvalidDataException();
@@ -138,11 +138,11 @@ internal sealed class PdfPageReader
 	}
 	internal Entry FindEntry(string text, string key)
 	{
-		string pattern = StringTable.cgp(-485974711) + key + StringTable.cgp(-485995586);
+		string pattern = StringTable.GetString(-485974711) + key + StringTable.GetString(-485995586);
 		Match match = System.Text.RegularExpressions.Regex.Match(text, pattern, System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
 		if (match.Success)
 		{
-			return this.GetEntry(System.Int32.Parse(match.Groups[StringTable.cgp(-485995603)].Value));
+			return this.GetEntry(System.Int32.Parse(match.Groups[StringTable.GetString(-485995603)].Value));
 		}
 		return null;
 	}
@@ -152,8 +152,8 @@ internal sealed class PdfPageReader
 	}
 	internal ArrayList GetItems()
 	{
-		Entry root = this.FindEntry(this.headerText, StringTable.cgp(-485995712));
-		return this.FindEntry(root.bex, StringTable.cgp(-485995685)).dfw();
+		Entry root = this.FindEntry(this.headerText, StringTable.GetString(-485995712));
+		return this.FindEntry(root.bex, StringTable.GetString(-485995685)).dfw();
 	}
 	public int GetItemCount()
 	{
@@ -184,20 +184,20 @@ internal sealed class PdfPageReader
 		int length;
 		string[] parts;
 		Match previous;
-		if (System.Text.RegularExpressions.Regex.Match(trailer, StringTable.cgp(-485995689)).Success)
+		if (System.Text.RegularExpressions.Regex.Match(trailer, StringTable.GetString(-485995689)).Success)
 		{
-			match = System.Text.RegularExpressions.Regex.Match(trailer, StringTable.cgp(-485995654), System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
+			match = System.Text.RegularExpressions.Regex.Match(trailer, StringTable.GetString(-485995654), System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
 			length = 0;
 			if (match.Success)
 			{
-				length = System.Int32.Parse(match.Groups[StringTable.cgp(-485995772)].Value);
+				length = System.Int32.Parse(match.Groups[StringTable.GetString(-485995772)].Value);
 			}
 			widths = new int[]{1, 1, 1};
 			rowLength = 1;
-			match = System.Text.RegularExpressions.Regex.Match(trailer, StringTable.cgp(-485995746), System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
+			match = System.Text.RegularExpressions.Regex.Match(trailer, StringTable.GetString(-485995746), System.Text.RegularExpressions.RegexOptions.ExplicitCapture);
 			if (match.Success)
 			{
-				parts = match.Groups[StringTable.cgp(-485995713)].Value.Split(new char[]{' '});
+				parts = match.Groups[StringTable.GetString(-485995713)].Value.Split(new char[]{' '});
 				widths = new int[parts.Length];
 				for (i = 0; i < parts.Length; i++)
 				{
@@ -210,7 +210,7 @@ internal sealed class PdfPageReader
 				}
 			}
 			this.stream.Seek(xrefOffset, System.IO.SeekOrigin.Begin);
-			long streamStart = FindPatternInStream(this.stream, StringTable.cgp(-485995830));
+			long streamStart = FindPatternInStream(this.stream, StringTable.GetString(-485995830));
 			if (streamStart != (long)-1)
 			{
 				this.stream.Seek(streamStart + (long)8, System.IO.SeekOrigin.Begin);
@@ -264,17 +264,17 @@ internal sealed class PdfPageReader
 			while (true)
 			{
 				line = reader.ReadLine();
-				if (line == null || System.Text.RegularExpressions.Regex.IsMatch(line, StringTable.cgp(-485995815)))
+				if (line == null || System.Text.RegularExpressions.Regex.IsMatch(line, StringTable.GetString(-485995815)))
 				{
 					break;
 				}
-				if (System.Text.RegularExpressions.Regex.IsMatch(line, StringTable.cgp(-485995822)))
+				if (System.Text.RegularExpressions.Regex.IsMatch(line, StringTable.GetString(-485995822)))
 				{
 					offsets.Add(System.Int64.Parse(line.Substring(0, 10)));
 				}
 			}
 		}
-		previous = System.Text.RegularExpressions.Regex.Match(trailer, StringTable.cgp(-485995782));
+		previous = System.Text.RegularExpressions.Regex.Match(trailer, StringTable.GetString(-485995782));
 		if (previous.Success)
 		{
 			offsets.AddRange(this.ReadOffsets(System.Int64.Parse(previous.Value.Substring(6)), visited));
@@ -380,14 +380,14 @@ internal sealed class PdfPageReader
 		StreamReader reader = new StreamReader(this.stream);
 		this.stream.Seek(this.stream.Length - 100L, System.IO.SeekOrigin.Begin);
 		string line = System.String.Empty;
-		while (!line.StartsWith(StringTable.cgp(-485995894)))
+		while (!line.StartsWith(StringTable.GetString(-485995894)))
 		{
 			line = reader.ReadLine();
 		}
 		long offset = System.Int64.Parse(reader.ReadLine());
 		if (offset == (long)-1)
 		{
-			throw new System.Exception(StringTable.cgp(-485995878));
+			throw new System.Exception(StringTable.GetString(-485995878));
 		}
 		return offset;
 	}
@@ -403,17 +403,17 @@ internal sealed class PdfPageReader
 		result = System.String.Empty;
 	    int closeIndex;
 		bool collecting = false;
-        while ((line = reader.ReadLine()).IndexOf(StringTable.cgp(-485995894)) == -1)
+        while ((line = reader.ReadLine()).IndexOf(StringTable.GetString(-485995894)) == -1)
 		{
 			line = line.Trim();
-			if (line.IndexOf(StringTable.cgp(-485995846)) >= 0)
+			if (line.IndexOf(StringTable.GetString(-485995846)) >= 0)
 			{
 				result = System.String.Empty;
 				collecting = true;
 			}
 			if (collecting)
 			{
-				result = result + line + StringTable.cgp(-485966875);
+				result = result + line + StringTable.GetString(-485966875);
 			}
 		}
 		if (result == System.String.Empty)
@@ -428,8 +428,8 @@ internal sealed class PdfPageReader
 				index = -1;
 				do
 				{
-					index = line.IndexOf(StringTable.cgp(-485995960));
-					closeIndex = line.IndexOf(StringTable.cgp(-485995815));
+					index = line.IndexOf(StringTable.GetString(-485995960));
+					closeIndex = line.IndexOf(StringTable.GetString(-485995815));
 					if (index == -1)
 					{
 						index = closeIndex;
@@ -451,7 +451,7 @@ internal sealed class PdfPageReader
 					}
 					else
 					{
-						dictionary = dictionary + line + StringTable.cgp(-485979122);
+						dictionary = dictionary + line + StringTable.GetString(-485979122);
 					}
 				}
 				while (index != -1);
@@ -460,14 +460,14 @@ internal sealed class PdfPageReader
 					break;
 				}
 			}
-			if (depth == 0 && System.Text.RegularExpressions.Regex.Match(dictionary, StringTable.cgp(-485995967)).Success)
+			if (depth == 0 && System.Text.RegularExpressions.Regex.Match(dictionary, StringTable.GetString(-485995967)).Success)
 			{
 				result = dictionary;
 			}
 		}
 		if (result == System.String.Empty)
 		{
-			throw new System.Exception(StringTable.cgp(-485995939));
+			throw new System.Exception(StringTable.GetString(-485995939));
 		}
 		return result;
 	}

@@ -64,7 +64,7 @@ internal sealed class PdfReader
 			string[] parts = PageRange.Split(new char[] { ',', ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
 			foreach (string part in parts)
 			{
-				if (Regex.IsMatch(part, StringTable.cgp(-485995442)))
+				if (Regex.IsMatch(part, StringTable.GetString(-485995442)))
 				{
 					int first = int.Parse(part.Split('-')[0]);
 					int last = int.Parse(part.Split('-')[1]);

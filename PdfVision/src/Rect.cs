@@ -122,7 +122,7 @@ internal struct Rect : System.IEquatable<Rect>
     public override string ToString()
     {
         // Reports the stored point values, not the units the rect was created with.
-        return string.Format(StringTable.cgp(-485995428), GetX(), GetY(), GetWidth(), GetHeight());
+        return string.Format(StringTable.GetString(-485995428), GetX(), GetY(), GetWidth(), GetHeight());
     }
 
     /// <summary>

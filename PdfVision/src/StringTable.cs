@@ -4,7 +4,7 @@
 /// </summary>
 internal static class StringTable
 {
-	public static string cgp(int id)
+	public static string GetString(int id)
 	{
 		return string.Empty;
 	}

@@ -10,9 +10,9 @@ internal sealed class SummarySection : PdfPartBase
 
     public void AppendTotals()
     {
-        OutputLog.AppendString(StringTable.cgp(-485966462));
+        OutputLog.AppendString(StringTable.GetString(-485966462));
         OutputLog.AppendString(Detail.Length.ToString());
-        OutputLog.AppendString(StringTable.cgp(-485966875));
+        OutputLog.AppendString(StringTable.GetString(-485966875));
     }
 
     public override TextBuilder __nf701fc219ecde0d3b6c558e5()
@@ -23,15 +23,15 @@ internal sealed class SummarySection : PdfPartBase
         // The header from akv() is written but never added to aks; only the parts after it are
         // counted.
         aks += OutputLog.Length;
-        builder.AppendString(StringTable.cgp(-485966494));
+        builder.AppendString(StringTable.GetString(-485966494));
         // Each fixed increment must match the byte length of the fragment appended just before it,
         // or the running count drifts.
         aks += 3;
-        builder.AppendString(StringTable.cgp(-485966468));
+        builder.AppendString(StringTable.GetString(-485966468));
         aks += 7;
         builder.AppendBuffer(Detail);
         aks += Detail.Length;
-        builder.AppendString(StringTable.cgp(-485997627));
+        builder.AppendString(StringTable.GetString(-485997627));
         aks += 17;
         return builder;
     }

@@ -219,7 +219,7 @@ internal sealed class TextBuilder
 		{
 			if (Data[i] == 45)
 			{
-				digits += StringTable.cgp(-485972946);
+				digits += StringTable.GetString(-485972946);
 			}
 			else
 			{
@@ -249,7 +249,7 @@ internal sealed class TextBuilder
 		{
 			if (Data[i] == 45)
 			{
-				digits += StringTable.cgp(-485972946);
+				digits += StringTable.GetString(-485972946);
 			}
 			else
 			{
@@ -418,7 +418,7 @@ internal sealed class TextBuilder
 	}
 	public int SaveToDefaultFile()
 	{
-		string path = StringTable.cgp(-485972954);
+		string path = StringTable.GetString(-485972954);
 		File.Delete(path);
 		using FileStream fileStream = File.OpenWrite(path);
 		fileStream.Write(Data, 0, Length);
@@ -431,7 +431,7 @@ internal sealed class TextBuilder
 		try
 		{
 			StreamWriter streamWriter = new StreamWriter(path, append: true);
-			streamWriter.Write(text + StringTable.cgp(-485979122));
+			streamWriter.Write(text + StringTable.GetString(-485979122));
 			streamWriter.Close();
 		}
 		catch (Exception)

@@ -21,8 +21,8 @@ internal sealed class TextFlowItem : PdfPartBase
         Source = source;
         Buffer = new TextBuilder(200);
         Buffer.AppendBuffer(source);
-        OutputLog.AppendString(StringTable.cgp(-485967192));
-        OutputLog.AppendString(StringTable.cgp(-485967174));
+        OutputLog.AppendString(StringTable.GetString(-485967192));
+        OutputLog.AppendString(StringTable.GetString(-485967174));
     }
     /**
     * rebuild the label from the source text
@@ -30,7 +30,7 @@ internal sealed class TextFlowItem : PdfPartBase
     public void BuildLabel()
     {
         Buffer.Clear();
-        Buffer.AppendString(StringTable.cgp(-485967295));
+        Buffer.AppendString(StringTable.GetString(-485967295));
         // Kind and Variant fold into one key, so only the pairs giving 0, 1, 10 or 11 add a
         // suffix; any other pair leaves just the prefix. Example: Kind 1 with Variant 1 gives 11.
         // Variant must stay below 10 or keys collide; for example, Kind 0 with Variant 10 also
@@ -38,75 +38,75 @@ internal sealed class TextFlowItem : PdfPartBase
         switch (Kind * 10 + Variant)
         {
             case 0:
-                Buffer.AppendString(StringTable.cgp(-485967267));
+                Buffer.AppendString(StringTable.GetString(-485967267));
                 break;
             case 10:
-                Buffer.AppendString(StringTable.cgp(-485967254));
+                Buffer.AppendString(StringTable.GetString(-485967254));
                 break;
             case 1:
-                Buffer.AppendString(StringTable.cgp(-485967258));
+                Buffer.AppendString(StringTable.GetString(-485967258));
                 break;
             case 11:
-                Buffer.AppendString(StringTable.cgp(-485967244));
+                Buffer.AppendString(StringTable.GetString(-485967244));
                 break;
             default:
                 break;
         }
         // The branches are tried in order and the first match wins, replacing the text built
         // above. In the first two branches, key 0 adds nothing.
-        if ((Source.IndexOfIgnoreCase(StringTable.cgp(-485967354)) >= 0 || Source.IndexOfIgnoreCase(StringTable.cgp(-485967338)) >= 0))
+        if ((Source.IndexOfIgnoreCase(StringTable.GetString(-485967354)) >= 0 || Source.IndexOfIgnoreCase(StringTable.GetString(-485967338)) >= 0))
         {
             Buffer.Clear();
-            Buffer.AppendString(StringTable.cgp(-485967354));
+            Buffer.AppendString(StringTable.GetString(-485967354));
             switch (Kind * 10 + Variant)
             {
                 case 10:
-                    Buffer.AppendString(StringTable.cgp(-485967254));
+                    Buffer.AppendString(StringTable.GetString(-485967254));
                     break;
                 case 1:
-                    Buffer.AppendString(StringTable.cgp(-485967326));
+                    Buffer.AppendString(StringTable.GetString(-485967326));
                     break;
                 case 11:
-                    Buffer.AppendString(StringTable.cgp(-485967311));
+                    Buffer.AppendString(StringTable.GetString(-485967311));
                     break;
                 default:
                     break;
             }
         }
-        else if (Source.IndexOfIgnoreCase(StringTable.cgp(-485967420)) >= 0)
+        else if (Source.IndexOfIgnoreCase(StringTable.GetString(-485967420)) >= 0)
         {
             Buffer.Clear();
-            Buffer.AppendString(StringTable.cgp(-485967420));
+            Buffer.AppendString(StringTable.GetString(-485967420));
             switch (Kind * 10 + Variant)
             {
                 case 10:
-                    Buffer.AppendString(StringTable.cgp(-485967254));
+                    Buffer.AppendString(StringTable.GetString(-485967254));
                     break;
                 case 1:
-                    Buffer.AppendString(StringTable.cgp(-485967326));
+                    Buffer.AppendString(StringTable.GetString(-485967326));
                     break;
                 case 11:
-                    Buffer.AppendString(StringTable.cgp(-485967311));
+                    Buffer.AppendString(StringTable.GetString(-485967311));
                     break;
                 default:
                     break;
             }
         }
-        else if (Source.IndexOfIgnoreCase(StringTable.cgp(-485967406)) >= 0)
+        else if (Source.IndexOfIgnoreCase(StringTable.GetString(-485967406)) >= 0)
         {
             Buffer.Clear();
-            Buffer.AppendString(StringTable.cgp(-485967406));
+            Buffer.AppendString(StringTable.GetString(-485967406));
         }
-        else if (Source.IndexOfIgnoreCase(StringTable.cgp(-485967377)) >= 0)
+        else if (Source.IndexOfIgnoreCase(StringTable.GetString(-485967377)) >= 0)
         {
             Buffer.Clear();
-            Buffer.AppendString(StringTable.cgp(-485967361));
+            Buffer.AppendString(StringTable.GetString(-485967361));
         }
         // Tested after the chain, so a match here overrides whatever any branch built.
-        if (Source.IndexOfIgnoreCase(StringTable.cgp(-485967486)) >= 0)
+        if (Source.IndexOfIgnoreCase(StringTable.GetString(-485967486)) >= 0)
         {
             Buffer.Clear();
-            Buffer.AppendString(StringTable.cgp(-485967361));
+            Buffer.AppendString(StringTable.GetString(-485967361));
         }
     }
     /**
@@ -121,25 +121,25 @@ internal sealed class TextFlowItem : PdfPartBase
     */
     public void AppendDepth()
     {
-        OutputLog.AppendString(StringTable.cgp(-485967471));
+        OutputLog.AppendString(StringTable.GetString(-485967471));
         OutputLog.AppendString(Depth.ToString());
-        OutputLog.AppendString(StringTable.cgp(-485966875));
+        OutputLog.AppendString(StringTable.GetString(-485966875));
     }
     /**
     * append the label buffer
     */
     public void AppendBuffer()
     {
-        OutputLog.AppendString(StringTable.cgp(-485967456));
+        OutputLog.AppendString(StringTable.GetString(-485967456));
         OutputLog.AppendBuffer(Buffer);
-        OutputLog.AppendString(StringTable.cgp(-485966875));
+        OutputLog.AppendString(StringTable.GetString(-485966875));
     }
     /**
     * append the closing string
     */
     public void AppendEnd()
     {
-        OutputLog.AppendString(StringTable.cgp(-485967438));
+        OutputLog.AppendString(StringTable.GetString(-485967438));
     }
 
     // member fields

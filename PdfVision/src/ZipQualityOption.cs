@@ -11,7 +11,7 @@ internal sealed class ZipQualityOption : Table
             state.chl = values[0].dfh();
             if ((state.chm & 2) != 0 && state.chk.DeflateParams(state.chl, 0) != 0)
             {
-                Input.axg(input, input.avy, StringTable.cgp(-485961342), StringTable.cgp(-485961323), new object[]
+                Input.axg(input, input.avy, StringTable.GetString(-485961342), StringTable.GetString(-485961323), new object[]
                 {
                     input.avj,
                     state.chk.message

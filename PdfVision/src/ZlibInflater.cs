@@ -89,11 +89,11 @@ internal sealed class ZlibInflater
 		header = ((header << 8) | (header >> 8)) & 0xFFFF;
 		if (header % 31 != 0)
 		{
-			throw new Exception(StringTable.cgp(-485966689));
+			throw new Exception(StringTable.GetString(-485966689));
 		}
 		if ((header & 0xF00) != ZlibConstants.pp << 8)
 		{
-			throw new Exception(StringTable.cgp(-485966659));
+			throw new Exception(StringTable.GetString(-485966659));
 		}
 		// FDICT bit: when set, a four-byte dictionary id follows the header.
 		if ((header & 0x20) == 0)
@@ -133,7 +133,7 @@ internal sealed class ZlibInflater
 			int step = mode;
 			if (step < 7 || step > 10)
 			{
-				throw new Exception(StringTable.cgp(-485966824));
+				throw new Exception(StringTable.GetString(-485966824));
 			}
 			if (step == 7)
 			{
@@ -170,7 +170,7 @@ internal sealed class ZlibInflater
 				}
 				catch (Exception)
 				{
-					throw new Exception(StringTable.cgp(-485966754));
+					throw new Exception(StringTable.GetString(-485966754));
 				}
 				step = 8;
 			}
@@ -208,7 +208,7 @@ internal sealed class ZlibInflater
 				}
 				catch (Exception)
 				{
-					throw new Exception(StringTable.cgp(-485966724));
+					throw new Exception(StringTable.GetString(-485966724));
 				}
 				step = 10;
 			}
@@ -246,7 +246,7 @@ internal sealed class ZlibInflater
 		// The trailer holds the big-endian Adler-32 of every byte handed out by Inflate.
 		if ((int)adler.GetValue() != readChecksum)
 		{
-			throw new Exception(StringTable.cgp(-485966812) + (int)adler.GetValue() + StringTable.cgp(-485968953) + readChecksum);
+			throw new Exception(StringTable.GetString(-485966812) + (int)adler.GetValue() + StringTable.GetString(-485968953) + readChecksum);
 		}
 		mode = 12;
 		// Returning false stops the Inflate loop, and mode 12 is terminal.
@@ -305,7 +305,7 @@ internal sealed class ZlibInflater
 				mode = 6;
 				break;
 			default:
-				throw new Exception(StringTable.cgp(-485968941) + blockType);
+				throw new Exception(StringTable.GetString(-485968941) + blockType);
 			}
 			return true;
 		}
@@ -335,7 +335,7 @@ internal sealed class ZlibInflater
 				// NLEN must be the one's complement of LEN, so LEN 0x0005 needs 0xFFFA.
 				if (complement != (storedLength ^ 0xFFFF))
 				{
-					throw new Exception(StringTable.cgp(-485968899));
+					throw new Exception(StringTable.GetString(-485968899));
 				}
 				mode = 5;
 			}
@@ -368,7 +368,7 @@ internal sealed class ZlibInflater
 		case 12:
 			return false;
 		default:
-			throw new Exception(StringTable.cgp(-485968995));
+			throw new Exception(StringTable.GetString(-485968995));
 		}
 	}
 	public void SetInput(byte[] buffer)
@@ -379,26 +379,26 @@ internal sealed class ZlibInflater
 	{
 		if (buffer == null)
 		{
-			throw new ArgumentNullException(StringTable.cgp(-485968976));
+			throw new ArgumentNullException(StringTable.GetString(-485968976));
 		}
 		if (offset < 0)
 		{
-			throw new ArgumentOutOfRangeException(StringTable.cgp(-485969077));
+			throw new ArgumentOutOfRangeException(StringTable.GetString(-485969077));
 		}
 		if (count < 0)
 		{
-			throw new ArgumentOutOfRangeException(StringTable.cgp(-485969082));
+			throw new ArgumentOutOfRangeException(StringTable.GetString(-485969082));
 		}
 		// Only valid once the header's dictionary id has been read in full.
 		if (!CanAcceptInput())
 		{
-			throw new InvalidOperationException(StringTable.cgp(-485969071));
+			throw new InvalidOperationException(StringTable.GetString(-485969071));
 		}
 		adler.Update(buffer, offset, count);
 		// The dictionary must match the id read from the header.
 		if ((int)adler.GetValue() != readChecksum)
 		{
-			throw new Exception(StringTable.cgp(-485969040));
+			throw new Exception(StringTable.GetString(-485969040));
 		}
 		adler.Reset();
 		output.os(buffer, offset, count);
@@ -417,7 +417,7 @@ internal sealed class ZlibInflater
 	{
 		if (buffer == null)
 		{
-			throw new ArgumentNullException(StringTable.cgp(-485969125));
+			throw new ArgumentNullException(StringTable.GetString(-485969125));
 		}
 		return Inflate(buffer, 0, buffer.Length);
 	}
@@ -425,19 +425,19 @@ internal sealed class ZlibInflater
 	{
 		if (buffer == null)
 		{
-			throw new ArgumentNullException(StringTable.cgp(-485969130));
+			throw new ArgumentNullException(StringTable.GetString(-485969130));
 		}
 		if (count < 0)
 		{
-			throw new ArgumentOutOfRangeException(StringTable.cgp(-485969119), StringTable.cgp(-485969092));
+			throw new ArgumentOutOfRangeException(StringTable.GetString(-485969119), StringTable.GetString(-485969092));
 		}
 		if (offset < 0)
 		{
-			throw new ArgumentOutOfRangeException(StringTable.cgp(-485969189), StringTable.cgp(-485969194));
+			throw new ArgumentOutOfRangeException(StringTable.GetString(-485969189), StringTable.GetString(-485969194));
 		}
 		if (offset + count > buffer.Length)
 		{
-			throw new ArgumentException(StringTable.cgp(-485969162));
+			throw new ArgumentException(StringTable.GetString(-485969162));
 		}
 		// A zero-length request still advances the decoder by one step.
 		if (count == 0)

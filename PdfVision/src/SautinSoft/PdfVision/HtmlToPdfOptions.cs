@@ -124,7 +124,7 @@ namespace SautinSoft.PdfVision
 					scale = value;
 					return;
 				}
-				throw new ArgumentOutOfRangeException(StringTable.cgp(-485966198));
+				throw new ArgumentOutOfRangeException(StringTable.GetString(-485966198));
 			}
 		}
 
