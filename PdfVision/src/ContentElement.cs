@@ -4,13 +4,13 @@ using SautinSoft.PdfVision;
 using SkiaSharp;
 
 /// <summary>
-/// The image object of a page: its RGB samples, compressed as the options ask. bfn marks an
-/// element that ElementCollection registered, and bfe is its owner.
+/// The image object of a page: its RGB samples, compressed as the options ask. Registered marks an
+/// element that ElementCollection registered, and Owner is its owner.
 /// </summary>
 internal sealed class ContentElement : PdfPartBase
 {
-    public bool bfn;
-    public object bfe;
+    public bool Registered;
+    public object Owner;
     private int index;
     private byte[] data;
 
@@ -71,15 +71,15 @@ internal sealed class ContentElement : PdfPartBase
         OutputLog.AppendString(" /Length " + data.Length + "\n");
     }
 
-    public override TextBuilder __nf701fc219ecde0d3b6c558e5()
+    public override TextBuilder GetFullText()
     {
         TextBuilder builder = new TextBuilder();
-        builder.AppendString(akv());
+        builder.AppendString(GetHeader());
         builder.AppendBuffer(OutputLog);
         builder.AppendString(">>\nstream\n");
         builder.AppendBytes(data);
         builder.AppendString("\nendstream\nendobj\n");
-        aks += OutputLog.Length + 10 + data.Length + 18;
+        BodyLength += OutputLog.Length + 10 + data.Length + 18;
         return builder;
     }
 }

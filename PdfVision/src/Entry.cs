@@ -6,12 +6,12 @@ using System.Text.RegularExpressions;
 
 /// <summary>
 /// One indirect object of a document that PdfPageReader indexes: read at its byte offset, or taken
-/// from the body it has inside an object stream. bex holds its text between "obj" and "stream" or
+/// from the body it has inside an object stream. Text holds its text between "obj" and "stream" or
 /// "endobj", which for a dictionary is the dictionary.
 /// </summary>
 internal sealed class Entry
 {
-	public string bex;
+	public string Text;
 	// The reader that indexed the object, and the object's number there.
 	internal PdfPageReader Reader;
 	internal int Number;
@@ -28,7 +28,7 @@ internal sealed class Entry
 	/// <summary>
 	/// Reads the object that starts at offset: "12 0 obj", its text, then "stream" or "endobj".
 	/// </summary>
-	public static Entry bfc(PdfPageReader reader, int number, long offset)
+	public static Entry Load(PdfPageReader reader, int number, long offset)
 	{
 		Entry entry = new Entry(reader, number);
 		Stream stream = reader.stream;
@@ -55,17 +55,17 @@ internal sealed class Entry
 		}
 		string content = text.ToString();
 		int start = content.IndexOf("obj", StringComparison.Ordinal);
-		entry.bex = content.Substring(start + 3).Trim();
+		entry.Text = content.Substring(start + 3).Trim();
 		return entry;
 	}
 
 	/// <summary>
 	/// Takes an object from its body inside an object stream; such an object has no stream.
 	/// </summary>
-	public static Entry bfc(PdfPageReader reader, int number, string body)
+	public static Entry Load(PdfPageReader reader, int number, string body)
 	{
 		Entry entry = new Entry(reader, number);
-		entry.bex = body.Trim();
+		entry.Text = body.Trim();
 		return entry;
 	}
 
@@ -73,14 +73,14 @@ internal sealed class Entry
 	/// The integer value of the key (a name without its slash), following an indirect value to its
 	/// object; 0 when the key is missing.
 	/// </summary>
-	public int bfc(string key)
+	public int GetInt(string key)
 	{
-		Match match = Regex.Match(bex, "/" + Regex.Escape(key) + @"\s+(\d+)(\s+\d+\s+R)?");
+		Match match = Regex.Match(Text, "/" + Regex.Escape(key) + @"\s+(\d+)(\s+\d+\s+R)?");
 		if (!match.Success)
 			return 0;
 		int value = int.Parse(match.Groups[1].Value);
 		if (match.Groups[2].Success)
-			return int.Parse(Reader.GetEntry(value).bex);
+			return int.Parse(Reader.GetEntry(value).Text);
 		return value;
 	}
 
@@ -91,7 +91,7 @@ internal sealed class Entry
 	{
 		if (streamStart < 0)
 			return null;
-		byte[] data = new byte[bfc("Length")];
+		byte[] data = new byte[GetInt("Length")];
 		Reader.stream.Seek(streamStart, SeekOrigin.Begin);
 		Reader.stream.ReadExactly(data, 0, data.Length);
 		return data;
@@ -100,10 +100,10 @@ internal sealed class Entry
 	/// <summary>
 	/// The stream data, inflated when the object's filter is FlateDecode, one char per byte.
 	/// </summary>
-	public string bfd()
+	public string GetStreamText()
 	{
 		byte[] data = GetStreamData();
-		if (bex.Contains("/FlateDecode"))
+		if (Text.Contains("/FlateDecode"))
 			data = PdfPageReader.Inflate(data);
 		return Encoding.Latin1.GetString(data);
 	}
@@ -111,15 +111,15 @@ internal sealed class Entry
 	/// <summary>
 	/// The page objects under this page-tree node, in the order of its kids.
 	/// </summary>
-	public ArrayList dfw()
+	public ArrayList GetPages()
 	{
 		ArrayList pages = new ArrayList();
-		Match kids = Regex.Match(bex, @"/Kids\s*\[([^\]]*)\]");
+		Match kids = Regex.Match(Text, @"/Kids\s*\[([^\]]*)\]");
 		foreach (Match reference in Regex.Matches(kids.Groups[1].Value, @"(\d+)\s+\d+\s+R"))
 		{
 			Entry kid = Reader.GetEntry(int.Parse(reference.Groups[1].Value));
-			if (Regex.IsMatch(kid.bex, @"/Type\s*/Pages\b"))
-				pages.AddRange(kid.dfw());
+			if (Regex.IsMatch(kid.Text, @"/Type\s*/Pages\b"))
+				pages.AddRange(kid.GetPages());
 			else
 				pages.Add(kid);
 		}

@@ -86,7 +86,7 @@ internal sealed class ImageToPdfWriter
         else if (index < context.Objects.Count)
         {
             offsets[index] = length;
-            piece.AppendBuffer(((PdfPartBase)context.Objects[index]).__nf701fc219ecde0d3b6c558e5());
+            piece.AppendBuffer(((PdfPartBase)context.Objects[index]).GetFullText());
         }
         else if (index == context.Objects.Count)
         {

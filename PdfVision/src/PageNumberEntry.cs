@@ -49,8 +49,8 @@ internal sealed class ElementCollection
     {
         ContentElement element = new ContentElement(log, readingIndex);
         // Each element is marked and tied to its owner before its entry is recorded.
-        element.bfn = true;
-        element.bfe = owner;
+        element.Registered = true;
+        element.Owner = owner;
         this.elements.Add(element.GetReference());
         return element;
     }

@@ -89,7 +89,7 @@ internal sealed class PdfPageReader
 					number = System.Int32.Parse(match.Groups[StringTable.GetString(-485995603)].Value);
 					if (!this.entries.ContainsKey(number))
 					{
-						this.entries.Add(number, Entry.bfc(this, number, offset));
+						this.entries.Add(number, Entry.Load(this, number, offset));
 					}
 				}
 				index++;
@@ -103,8 +103,8 @@ internal sealed class PdfPageReader
 				if (this.entries.ContainsKey(containerNumber))
 				{
 					Entry container = (Entry)this.entries[containerNumber];
-					string content = container.bfd();
-					count = container.bfc(StringTable.GetString(-485995610));
+					string content = container.GetStreamText();
+					count = container.GetInt(StringTable.GetString(-485995610));
 					if (count < 1 || count > content.Length)
 					{
 						throw new InvalidDataException();
@@ -128,7 +128,7 @@ internal sealed class PdfPageReader
 						string body = parts[parts.Length - 1].Substring(starts[j], lengths[j]);
 						if (!this.entries.ContainsKey(numbers[j]))
 						{
-							this.entries.Add(numbers[j], Entry.bfc(this, numbers[j], body));
+							this.entries.Add(numbers[j], Entry.Load(this, numbers[j], body));
 						}
 					}
 				}
@@ -153,7 +153,7 @@ internal sealed class PdfPageReader
 	internal ArrayList GetItems()
 	{
 		Entry root = this.FindEntry(this.headerText, StringTable.GetString(-485995712));
-		return this.FindEntry(root.bex, StringTable.GetString(-485995685)).dfw();
+		return this.FindEntry(root.Text, StringTable.GetString(-485995685)).GetPages();
 	}
 	public int GetItemCount()
 	{

@@ -10,7 +10,7 @@ internal class PdfPartBase
     /// <summary>
     /// Bytes written after the header by the full text.
     /// </summary>
-    public int aks;
+    public int BodyLength;
     private int number;
 
     public PdfPartBase(RenderContext context)
@@ -23,7 +23,7 @@ internal class PdfPartBase
     /// <summary>
     /// The object's header, for example "3 0 obj\n&lt;&lt;\n".
     /// </summary>
-    public string akv()
+    public string GetHeader()
     {
         return number + " 0 obj\n<<\n";
     }
@@ -39,14 +39,14 @@ internal class PdfPartBase
     /// <summary>
     /// The object's full text: header, entries and end.
     /// </summary>
-    public virtual TextBuilder __nf701fc219ecde0d3b6c558e5()
+    public virtual TextBuilder GetFullText()
     {
         TextBuilder builder = new TextBuilder();
-        builder.AppendString(akv());
+        builder.AppendString(GetHeader());
         builder.AppendBuffer(OutputLog);
-        aks += OutputLog.Length;
+        BodyLength += OutputLog.Length;
         builder.AppendString(">>\nendobj\n");
-        aks += 10;
+        BodyLength += 10;
         return builder;
     }
 }

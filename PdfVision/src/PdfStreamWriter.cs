@@ -78,7 +78,7 @@ internal sealed class PdfStreamWriter
 		int number = objects.Count + 3;
 		objects.Add(null);
 		copied[entry.Number] = number;
-		string text = Regex.Replace(entry.bex, @"/Parent\s+\d+\s+\d+\s+R", "/Parent 2 0 R");
+		string text = Regex.Replace(entry.Text, @"/Parent\s+\d+\s+\d+\s+R", "/Parent 2 0 R");
 		text = Regex.Replace(text, @"(?<!/Parent )\b(\d+)\s+(\d+)\s+R\b", delegate (Match match)
 		{
 			int old = int.Parse(match.Groups[1].Value);

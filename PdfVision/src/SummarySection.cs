@@ -15,24 +15,24 @@ internal sealed class SummarySection : PdfPartBase
         OutputLog.AppendString(StringTable.GetString(-485966875));
     }
 
-    public override TextBuilder __nf701fc219ecde0d3b6c558e5()
+    public override TextBuilder GetFullText()
     {
         TextBuilder builder = new TextBuilder();
-        builder.AppendString(akv());
+        builder.AppendString(GetHeader());
         builder.AppendBuffer(OutputLog);
-        // The header from akv() is written but never added to aks; only the parts after it are
+        // The header from GetHeader() is written but never added to BodyLength; only the parts after it are
         // counted.
-        aks += OutputLog.Length;
+        BodyLength += OutputLog.Length;
         builder.AppendString(StringTable.GetString(-485966494));
         // Each fixed increment must match the byte length of the fragment appended just before it,
         // or the running count drifts.
-        aks += 3;
+        BodyLength += 3;
         builder.AppendString(StringTable.GetString(-485966468));
-        aks += 7;
+        BodyLength += 7;
         builder.AppendBuffer(Detail);
-        aks += Detail.Length;
+        BodyLength += Detail.Length;
         builder.AppendString(StringTable.GetString(-485997627));
-        aks += 17;
+        BodyLength += 17;
         return builder;
     }
 }
