@@ -96,7 +96,7 @@ internal sealed class HuffmanTree
 			code -= blCount[bits] << 16 - bits;
 			for (reversed = code & 130944; reversed < end; reversed += 128)
 			{
-				this.table[BitHelper.clp(reversed)] = (short)(-treePointer << 4 | bits);
+				this.table[BitHelper.BitReverse(reversed)] = (short)(-treePointer << 4 | bits);
 				// Each subtable holds 1 << (bits - 9) entries.
 				treePointer += 1 << bits - 9;
 			}
@@ -107,7 +107,7 @@ internal sealed class HuffmanTree
 			if (length != 0)
 			{
 				code = nextCode[length];
-				reversed = BitHelper.clp(code);
+				reversed = BitHelper.BitReverse(code);
 				if (length <= 9)
 				{
 					// A short code fills every primary slot whose low length bits match, stepping
@@ -144,41 +144,41 @@ internal sealed class HuffmanTree
 		int entryValue;
 		int subtree;
 		int available;
-		if ((lookahead = input.ale(9)) >= 0)
+		if ((lookahead = input.PeekBits(9)) >= 0)
 		{
 			short entry = this.table[lookahead];
 			entryValue = entry;
 			if (entry >= 0)
 			{
-				input.cyo(entryValue & 15);
+				input.DropBits(entryValue & 15);
 				return entryValue >> 4;
 			}
 			subtree = -(entryValue >> 4);
 			int bitLength = entryValue & 15;
-			if ((lookahead = input.ale(bitLength)) >= 0)
+			if ((lookahead = input.PeekBits(bitLength)) >= 0)
 			{
 				entryValue = this.table[subtree | lookahead >> 9];
-				input.cyo(entryValue & 15);
+				input.DropBits(entryValue & 15);
 				return entryValue >> 4;
 			}
 			// Near the end of input, a match counts only if its length fits in the bits still
-			// available. Otherwise -1 is returned and cyo is not called.
-			available = input.ale();
-			lookahead = input.ale(available);
+			// available. Otherwise -1 is returned and DropBits is not called.
+			available = input.GetAvailableBits();
+			lookahead = input.PeekBits(available);
 			entryValue = this.table[subtree | lookahead >> 9];
 			if ((entryValue & 15) <= available)
 			{
-				input.cyo(entryValue & 15);
+				input.DropBits(entryValue & 15);
 				return entryValue >> 4;
 			}
 			return -1;
 		}
-		available = input.ale();
-		lookahead = input.ale(available);
+		available = input.GetAvailableBits();
+		lookahead = input.PeekBits(available);
 		entryValue = this.table[lookahead];
 		if (entryValue >= 0 && (entryValue & 15) <= available)
 		{
-			input.cyo(entryValue & 15);
+			input.DropBits(entryValue & 15);
 			return entryValue >> 4;
 		}
 		return -1;

@@ -68,8 +68,8 @@ internal sealed class ZlibInflater
 	{
 		mode = (noHeader ? 2 : 0);
 		totalIn = (totalOut = 0L);
-		input.cyr();
-		output.cws();
+		input.Reset();
+		output.Reset();
 		dynamicTable = null;
 		literalTree = null;
 		distanceTree = null;
@@ -78,12 +78,12 @@ internal sealed class ZlibInflater
 	}
 	private bool DecodeHeader()
 	{
-		int header = input.ale(16);
+		int header = input.PeekBits(16);
 		if (header < 0)
 		{
 			return false;
 		}
-		input.cyo(16);
+		input.DropBits(16);
 		// The bit buffer yields the first byte in the low half, so the swap gives CMF<<8 | FLG.
 		// Bytes 0x78 0x9C give 0x789C, which is 31 * 996.
 		header = ((header << 8) | (header >> 8)) & 0xFFFF;
@@ -91,7 +91,7 @@ internal sealed class ZlibInflater
 		{
 			throw new Exception(StringTable.GetString(-485966689));
 		}
-		if ((header & 0xF00) != ZlibConstants.pp << 8)
+		if ((header & 0xF00) != ZlibConstants.Deflated << 8)
 		{
 			throw new Exception(StringTable.GetString(-485966659));
 		}
@@ -113,12 +113,12 @@ internal sealed class ZlibInflater
 		// Inflate stops and the caller can supply the dictionary through SetInput.
 		while (neededBits > 0)
 		{
-			int value = input.ale(8);
+			int value = input.PeekBits(8);
 			if (value < 0)
 			{
 				return false;
 			}
-			input.cyo(8);
+			input.DropBits(8);
 			readChecksum = (readChecksum << 8) | value;
 			neededBits -= 8;
 		}
@@ -126,7 +126,7 @@ internal sealed class ZlibInflater
 	}
 	private bool DecodeHuffman()
 	{
-		int free = output.os();
+		int free = output.GetFreeSpace();
 		// 258 is the longest match, so each pass has room for one literal or one full copy.
 		while (free >= 258)
 		{
@@ -142,7 +142,7 @@ internal sealed class ZlibInflater
 				// symbols and negative (more input needed) results leave the loop.
 				while (((symbol = literalTree.DecodeSymbol(input)) & -256) == 0)
 				{
-					output.os(symbol);
+					output.Write(symbol);
 					if (--free < 258)
 					{
 						return true;
@@ -181,12 +181,12 @@ internal sealed class ZlibInflater
 					// The mode is recorded before reading, so a shortage of bits resumes with the
 					// extra bits rather than a new symbol.
 					mode = 8;
-					int extra = input.ale(neededBits);
+					int extra = input.PeekBits(neededBits);
 					if (extra < 0)
 					{
 						return false;
 					}
-					input.cyo(neededBits);
+					input.DropBits(neededBits);
 					repeatLength += extra;
 				}
 				mode = 9;
@@ -216,15 +216,15 @@ internal sealed class ZlibInflater
 			if (neededBits > 0)
 			{
 				mode = 10;
-				int extra = input.ale(neededBits);
+				int extra = input.PeekBits(neededBits);
 				if (extra < 0)
 				{
 					return false;
 				}
-				input.cyo(neededBits);
+				input.DropBits(neededBits);
 				repeatDistance += extra;
 			}
-			output.os(repeatLength, repeatDistance);
+			output.Repeat(repeatLength, repeatDistance);
 			free -= repeatLength;
 			mode = 7;
 		}
@@ -234,12 +234,12 @@ internal sealed class ZlibInflater
 	{
 		while (neededBits > 0)
 		{
-			int value = input.ale(8);
+			int value = input.PeekBits(8);
 			if (value < 0)
 			{
 				return false;
 			}
-			input.cyo(8);
+			input.DropBits(8);
 			readChecksum = (readChecksum << 8) | value;
 			neededBits -= 8;
 		}
@@ -272,18 +272,18 @@ internal sealed class ZlibInflater
 					return false;
 				}
 				// The zlib trailer starts on a byte boundary.
-				input.cyp();
+				input.SkipToByteBoundary();
 				neededBits = 32;
 				mode = 11;
 				return true;
 			}
 			// Bit 0 is BFINAL and bits 1–2 are BTYPE. Type 3 is reserved and throws.
-			int blockType = input.ale(3);
+			int blockType = input.PeekBits(3);
 			if (blockType < 0)
 			{
 				return false;
 			}
-			input.cyo(3);
+			input.DropBits(3);
 			if ((blockType & 1) != 0)
 			{
 				isLastBlock = true;
@@ -292,7 +292,7 @@ internal sealed class ZlibInflater
 			{
 			case 0:
 				// Stored-block lengths start on a byte boundary.
-				input.cyp();
+				input.SkipToByteBoundary();
 				mode = 3;
 				break;
 			case 1:
@@ -316,22 +316,22 @@ internal sealed class ZlibInflater
 			if (mode == 3)
 			{
 				int length;
-				storedLength = (length = input.ale(16));
+				storedLength = (length = input.PeekBits(16));
 				if (length < 0)
 				{
 					return false;
 				}
-				input.cyo(16);
+				input.DropBits(16);
 				mode = 4;
 			}
 			if (mode == 4)
 			{
-				int complement = input.ale(16);
+				int complement = input.PeekBits(16);
 				if (complement < 0)
 				{
 					return false;
 				}
-				input.cyo(16);
+				input.DropBits(16);
 				// NLEN must be the one's complement of LEN, so LEN 0x0005 needs 0xFFFA.
 				if (complement != (storedLength ^ 0xFFFF))
 				{
@@ -341,23 +341,23 @@ internal sealed class ZlibInflater
 			}
 			// This may copy fewer bytes than requested. The remainder stays in storedLength for
 			// later calls.
-			int copied = output.os(input, storedLength);
+			int copied = output.CopyStored(input, storedLength);
 			storedLength -= copied;
 			if (storedLength == 0)
 			{
 				mode = 2;
 				return true;
 			}
-			return !input.cyq();
+			return !input.IsNeedingInput();
 		}
 		case 6:
 			// False means the table definition still needs input, so the mode stays 6.
-			if (!dynamicTable.vw(input))
+			if (!dynamicTable.Decode(input))
 			{
 				return false;
 			}
-			literalTree = dynamicTable.vw();
-			distanceTree = dynamicTable.vx();
+			literalTree = dynamicTable.BuildLiteralTree();
+			distanceTree = dynamicTable.BuildDistanceTree();
 			mode = 7;
 			return DecodeHuffman();
 		case 7:
@@ -401,7 +401,7 @@ internal sealed class ZlibInflater
 			throw new Exception(StringTable.GetString(-485969040));
 		}
 		adler.Reset();
-		output.os(buffer, offset, count);
+		output.CopyDictionary(buffer, offset, count);
 		mode = 2;
 	}
 	public void AppendInput(byte[] buffer)
@@ -410,7 +410,7 @@ internal sealed class ZlibInflater
 	}
 	public void AppendInput(byte[] buffer, int offset, int count)
 	{
-		input.cys(buffer, offset, count);
+		input.SetInput(buffer, offset, count);
 		totalIn += count;
 	}
 	public int Inflate(byte[] buffer)
@@ -453,7 +453,7 @@ internal sealed class ZlibInflater
 		{
 			if (mode != 11)
 			{
-				int copied = output.cwr(buffer, offset, count);
+				int copied = output.CopyOutput(buffer, offset, count);
 				if (copied > 0)
 				{
 					// The checksum covers exactly the bytes delivered, which is what the trailer
@@ -470,12 +470,12 @@ internal sealed class ZlibInflater
 				}
 			}
 		}
-		while (Decode() || (output.ot() > 0 && mode != 11));
+		while (Decode() || (output.GetAvailable() > 0 && mode != 11));
 		return produced;
 	}
 	public bool NeedsInput()
 	{
-		return input.cyq();
+		return input.IsNeedingInput();
 	}
 	public bool CanAcceptInput()
 	{
@@ -490,7 +490,7 @@ internal sealed class ZlibInflater
 		if (mode == 12)
 		{
 			// The stream counts as finished only once all buffered output has been taken.
-			return output.ot() == 0;
+			return output.GetAvailable() == 0;
 		}
 		return false;
 	}
@@ -514,6 +514,6 @@ internal sealed class ZlibInflater
 	}
 	public int UnconsumedInput()
 	{
-		return input.alf();
+		return input.GetAvailableBytes();
 	}
 }

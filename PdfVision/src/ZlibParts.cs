@@ -9,7 +9,7 @@ using System;
 internal static class ZlibConstants
 {
 	// Compression method 8: deflate.
-	public const int pp = 8;
+	public const int Deflated = 8;
 }
 
 /// <summary>
@@ -38,42 +38,42 @@ internal sealed class Adler32
 
 internal sealed class BitBuffer
 {
-	public int ale(int bitCount)
+	public int PeekBits(int bitCount)
 	{
 		throw new NotSupportedException("The inflate bit input is not part of these sources.");
 	}
 
-	public int ale()
+	public int GetAvailableBits()
 	{
 		throw new NotSupportedException("The inflate bit input is not part of these sources.");
 	}
 
-	public int alf()
+	public int GetAvailableBytes()
 	{
 		throw new NotSupportedException("The inflate bit input is not part of these sources.");
 	}
 
-	public void cyo(int bitCount)
+	public void DropBits(int bitCount)
 	{
 		throw new NotSupportedException("The inflate bit input is not part of these sources.");
 	}
 
-	public void cyp()
+	public void SkipToByteBoundary()
 	{
 		throw new NotSupportedException("The inflate bit input is not part of these sources.");
 	}
 
-	public bool cyq()
+	public bool IsNeedingInput()
 	{
 		throw new NotSupportedException("The inflate bit input is not part of these sources.");
 	}
 
-	public void cyr()
+	public void Reset()
 	{
 		throw new NotSupportedException("The inflate bit input is not part of these sources.");
 	}
 
-	public void cys(byte[] buffer, int offset, int count)
+	public void SetInput(byte[] buffer, int offset, int count)
 	{
 		throw new NotSupportedException("The inflate bit input is not part of these sources.");
 	}
@@ -81,42 +81,42 @@ internal sealed class BitBuffer
 
 internal sealed class OutputWindow
 {
-	public int os()
+	public int GetFreeSpace()
 	{
 		throw new NotSupportedException("The inflate output window is not part of these sources.");
 	}
 
-	public void os(int value)
+	public void Write(int value)
 	{
 		throw new NotSupportedException("The inflate output window is not part of these sources.");
 	}
 
-	public void os(int length, int distance)
+	public void Repeat(int length, int distance)
 	{
 		throw new NotSupportedException("The inflate output window is not part of these sources.");
 	}
 
-	public int os(BitBuffer input, int length)
+	public int CopyStored(BitBuffer input, int length)
 	{
 		throw new NotSupportedException("The inflate output window is not part of these sources.");
 	}
 
-	public void os(byte[] buffer, int offset, int count)
+	public void CopyDictionary(byte[] buffer, int offset, int count)
 	{
 		throw new NotSupportedException("The inflate output window is not part of these sources.");
 	}
 
-	public int ot()
+	public int GetAvailable()
 	{
 		throw new NotSupportedException("The inflate output window is not part of these sources.");
 	}
 
-	public int cwr(byte[] buffer, int offset, int count)
+	public int CopyOutput(byte[] buffer, int offset, int count)
 	{
 		throw new NotSupportedException("The inflate output window is not part of these sources.");
 	}
 
-	public void cws()
+	public void Reset()
 	{
 		throw new NotSupportedException("The inflate output window is not part of these sources.");
 	}
@@ -124,17 +124,17 @@ internal sealed class OutputWindow
 
 internal sealed class DynamicHuffmanTable
 {
-	public bool vw(BitBuffer input)
+	public bool Decode(BitBuffer input)
 	{
 		throw new NotSupportedException("The inflate dynamic table reader is not part of these sources.");
 	}
 
-	public HuffmanTree vw()
+	public HuffmanTree BuildLiteralTree()
 	{
 		throw new NotSupportedException("The inflate dynamic table reader is not part of these sources.");
 	}
 
-	public HuffmanTree vx()
+	public HuffmanTree BuildDistanceTree()
 	{
 		throw new NotSupportedException("The inflate dynamic table reader is not part of these sources.");
 	}
@@ -167,7 +167,7 @@ internal sealed class BitHelper
 	/// <summary>
 	/// Reverses the 16 low bits: 0x0001 gives 0x8000.
 	/// </summary>
-	public static int clp(int value)
+	public static int BitReverse(int value)
 	{
 		int reversed = 0;
 		for (int i = 0; i < 16; i++)
