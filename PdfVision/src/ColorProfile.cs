@@ -1,23 +1,22 @@
 /// <summary>
-/// RGB profile for LabConverter: ms is the 3x3 XYZ-to-RGB matrix; mt, mu, mv the upper and mz, na,
-/// nb the lower bounds of the linear red, green and blue values; mw, mx, my the channel maxima; nc,
-/// nd, ne the gammas.
+/// RGB profile for LabConverter: the 3x3 XYZ-to-RGB matrix, the upper and lower bounds of the
+/// linear red, green and blue values, the channel maxima and the gammas.
 /// </summary>
 internal sealed class ColorProfile
 {
-	public float[][] ms = new float[][] { new float[3], new float[3], new float[3] };
-	public float mt;
-	public float mu;
-	public float mv;
-	public int mw;
-	public int mx;
-	public int my;
-	public float mz;
-	public float na;
-	public float nb;
-	public double nc;
-	public double nd;
-	public double ne;
+	public float[][] xyzToRgb = new float[][] { new float[3], new float[3], new float[3] };
+	public float redUpper;
+	public float greenUpper;
+	public float blueUpper;
+	public int redMaximum;
+	public int greenMaximum;
+	public int blueMaximum;
+	public float redLower;
+	public float greenLower;
+	public float blueLower;
+	public double redGamma;
+	public double greenGamma;
+	public double blueGamma;
 }
 
 /// <summary>

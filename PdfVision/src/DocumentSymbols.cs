@@ -294,63 +294,63 @@ internal sealed class PdfPageBuilder : PdfPartBase
     {
         // 760 is used when no font branch sets a width; widths are per 1000 units of font size.
         int chWidth = 760;
-        FontMetrics rows = new FontMetrics();
+        FontMetrics metrics = new FontMetrics();
 
         if (fontName.IndexOf("Times") != -1)
         {
-            chWidth = rows.yj(((char)c));
+            chWidth = metrics.TimesNewRomanWidth(((char)c));
         }
         else if (fontName.IndexOf("Helvetica") != -1)
         {
-            chWidth = rows.yi(((char)c));
+            chWidth = metrics.HelveticaWidth(((char)c));
         }
         else if (fontName.IndexOf("Courier") != -1)
         {
-            chWidth = rows.yk(((char)c));
+            chWidth = metrics.CourierNewWidth(((char)c));
         }
         else if (fontName.IndexOf("Arial") != -1)
         {
-            chWidth = rows.yh(((char)c));
+            chWidth = metrics.ArialWidth(((char)c));
         }
         else if (fontName.IndexOf("FreeSans") != -1)
         {
-            chWidth = rows.yn(((char)c));
+            chWidth = metrics.FreeSansWidth(((char)c));
         }
         else if (fontName.IndexOf("LuxiSans") != -1)
         {
-            chWidth = rows.ym(((char)c));
+            chWidth = metrics.LuxiSansWidth(((char)c));
         }
         else if (fontName.IndexOf("DejaVu") != -1)
         {
-            chWidth = rows.yo(((char)c));
+            chWidth = metrics.DejaVuSansWidth(((char)c));
         }
         else if (fontName.IndexOf("OpenSans") != -1)
         {
-            chWidth = rows.yl(((char)c));
+            chWidth = metrics.OpenSansWidth(((char)c));
         }
         else if (fontName.IndexOf("SourceSans") != -1)
         {
-            chWidth = rows.yp(((char)c));
+            chWidth = metrics.SourceSansProWidth(((char)c));
         }
         else if (fontName.IndexOf("PTSans") != -1)
         {
-            chWidth = rows.yr(((char)c));
+            chWidth = metrics.PtSansWidth(((char)c));
         }
         else if (fontName.IndexOf("NotoSerif") != -1)
         {
-            chWidth = rows.yq(((char)c));
+            chWidth = metrics.NotoSerifWidth(((char)c));
         }
         else if (fontName.IndexOf("NotoSans") != -1)
         {
-            chWidth = rows.ys(((char)c));
+            chWidth = metrics.NotoSansWidth(((char)c));
         }
         else if (fontName.IndexOf("OpenGlyph") != -1)
         {
-            chWidth = rows.yt(((char)c));
+            chWidth = metrics.OpenGlyphWidth(((char)c));
         }
         else if (fontName.IndexOf("") != -1)
         {
-            chWidth = rows.yu(((char)c));
+            chWidth = metrics.DefaultWidth(((char)c));
         }
 
         // For example, a width of 500 at font size 12 gives 500 * 12 / 1000 = 6.

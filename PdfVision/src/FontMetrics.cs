@@ -6,67 +6,67 @@ using SkiaSharp;
 /// </summary>
 internal sealed class FontMetrics
 {
-    public int yh(char c)
+    public int ArialWidth(char c)
     {
         return Measure("Arial", c);
     }
 
-    public int yi(char c)
+    public int HelveticaWidth(char c)
     {
         return Measure("Helvetica", c);
     }
 
-    public int yj(char c)
+    public int TimesNewRomanWidth(char c)
     {
         return Measure("Times New Roman", c);
     }
 
-    public int yk(char c)
+    public int CourierNewWidth(char c)
     {
         return Measure("Courier New", c);
     }
 
-    public int yl(char c)
+    public int OpenSansWidth(char c)
     {
         return Measure("Open Sans", c);
     }
 
-    public int ym(char c)
+    public int LuxiSansWidth(char c)
     {
         return Measure("Luxi Sans", c);
     }
 
-    public int yn(char c)
+    public int FreeSansWidth(char c)
     {
         return Measure("FreeSans", c);
     }
 
-    public int yo(char c)
+    public int DejaVuSansWidth(char c)
     {
         return Measure("DejaVu Sans", c);
     }
 
-    public int yp(char c)
+    public int SourceSansProWidth(char c)
     {
         return Measure("Source Sans Pro", c);
     }
 
-    public int yq(char c)
+    public int NotoSerifWidth(char c)
     {
         return Measure("Noto Serif", c);
     }
 
-    public int yr(char c)
+    public int PtSansWidth(char c)
     {
         return Measure("PT Sans", c);
     }
 
-    public int ys(char c)
+    public int NotoSansWidth(char c)
     {
         return Measure("Noto Sans", c);
     }
 
-    public int yt(char c)
+    public int OpenGlyphWidth(char c)
     {
         return Measure("OpenGlyph", c);
     }
@@ -74,7 +74,7 @@ internal sealed class FontMetrics
     /// <summary>
     /// The platform's default font.
     /// </summary>
-    public int yu(char c)
+    public int DefaultWidth(char c)
     {
         return Measure(null, c);
     }

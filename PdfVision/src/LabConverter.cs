@@ -22,25 +22,25 @@ internal sealed class LabConverter
 		// Each table holds steps plus one entries, so index steps (1500) is the last valid slot.
 		steps = 1500;
 		profile = colorProfile;
-		double exponent = 1.0 / profile.nc;
-		redStep = (profile.mt - profile.mz) / (float)steps;
+		double exponent = 1.0 / profile.redGamma;
+		redStep = (profile.redUpper - profile.redLower) / (float)steps;
 		for (int i = 0; i <= steps; i++)
 		{
 			// Entry i holds the gamma-corrected output for input fraction i/1500, scaled to the
 			// channel maximum.
-			redTable[i] = profile.mw * (float)Math.Pow((double)i / (double)steps, exponent);
+			redTable[i] = profile.redMaximum * (float)Math.Pow((double)i / (double)steps, exponent);
 		}
-		exponent = 1.0 / profile.nd;
-		greenStep = (profile.mu - profile.na) / (float)steps;
+		exponent = 1.0 / profile.greenGamma;
+		greenStep = (profile.greenUpper - profile.greenLower) / (float)steps;
 		for (int i = 0; i <= steps; i++)
 		{
-			greenTable[i] = profile.mx * (float)Math.Pow((double)i / (double)steps, exponent);
+			greenTable[i] = profile.greenMaximum * (float)Math.Pow((double)i / (double)steps, exponent);
 		}
-		exponent = 1.0 / profile.ne;
-		blueStep = (profile.mv - profile.nb) / (float)steps;
+		exponent = 1.0 / profile.blueGamma;
+		blueStep = (profile.blueUpper - profile.blueLower) / (float)steps;
 		for (int i = 0; i <= steps; i++)
 		{
-			blueTable[i] = profile.my * (float)Math.Pow((double)i / (double)steps, exponent);
+			blueTable[i] = profile.blueMaximum * (float)Math.Pow((double)i / (double)steps, exponent);
 		}
 		whiteX = whitePoint[0];
 		whiteY = whitePoint[1];
@@ -86,31 +86,31 @@ internal sealed class LabConverter
 
 	public void ConvertXyzToRgb(float x, float y, float z, out int r, out int g, out int b)
 	{
-		float linearR = profile.ms[0][0] * x + profile.ms[0][1] * y + profile.ms[0][2] * z;
-		float linearG = profile.ms[1][0] * x + profile.ms[1][1] * y + profile.ms[1][2] * z;
-		float linearB = profile.ms[2][0] * x + profile.ms[2][1] * y + profile.ms[2][2] * z;
+		float linearR = profile.xyzToRgb[0][0] * x + profile.xyzToRgb[0][1] * y + profile.xyzToRgb[0][2] * z;
+		float linearG = profile.xyzToRgb[1][0] * x + profile.xyzToRgb[1][1] * y + profile.xyzToRgb[1][2] * z;
+		float linearB = profile.xyzToRgb[2][0] * x + profile.xyzToRgb[2][1] * y + profile.xyzToRgb[2][2] * z;
 		// Clamp each linear channel into the profile's value range before indexing, so the table
 		// index below stays between 0 and steps.
-		linearR = Math.Max(linearR, profile.mz);
-		linearG = Math.Max(linearG, profile.na);
-		linearB = Math.Max(linearB, profile.nb);
-		linearR = Math.Min(linearR, profile.mt);
-		linearG = Math.Min(linearG, profile.mu);
-		linearB = Math.Min(linearB, profile.mv);
-		int index = (int)((linearR - profile.mz) / redStep);
+		linearR = Math.Max(linearR, profile.redLower);
+		linearG = Math.Max(linearG, profile.greenLower);
+		linearB = Math.Max(linearB, profile.blueLower);
+		linearR = Math.Min(linearR, profile.redUpper);
+		linearG = Math.Min(linearG, profile.greenUpper);
+		linearB = Math.Min(linearB, profile.blueUpper);
+		int index = (int)((linearR - profile.redLower) / redStep);
 		// Float rounding can push the top value to steps plus a fraction; the cap keeps the index
 		// inside the 1501-entry table.
 		index = Math.Min(steps, index);
 		r = Round(redTable[index]);
-		index = (int)((linearG - profile.na) / greenStep);
+		index = (int)((linearG - profile.greenLower) / greenStep);
 		index = Math.Min(steps, index);
 		g = Round(greenTable[index]);
-		index = (int)((linearB - profile.nb) / blueStep);
+		index = (int)((linearB - profile.blueLower) / blueStep);
 		index = Math.Min(steps, index);
 		b = Round(blueTable[index]);
-		r = Math.Min(r, profile.mw);
-		g = Math.Min(g, profile.mx);
-		b = Math.Min(b, profile.my);
+		r = Math.Min(r, profile.redMaximum);
+		g = Math.Min(g, profile.greenMaximum);
+		b = Math.Min(b, profile.blueMaximum);
 	}
 
 	/// <summary>
