@@ -165,16 +165,16 @@ internal sealed class PdfPageBuilder : PdfPartBase
             {
                 // Numbers use the invariant culture and at most three decimals, so a decimal comma
                 // from the host locale never reaches the output.
-                content.lv.AppendString("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 1.5f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
-                content.lv.AppendString("" + t + "");
+                content.Operators.AppendString("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 1.5f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
+                content.Operators.AppendString("" + t + "");
 
-                content.lv.AppendString("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
-                content.lv.AppendString("" + lineSpacingStr + "");
+                content.Operators.AppendString("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
+                content.Operators.AppendString("" + lineSpacingStr + "");
             }
             else
             {
-                content.lv.AppendString("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
-                content.lv.AppendString("" + lineSpacingStr + "");
+                content.Operators.AppendString("" + footnoteNumber.ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "" + (1.0f + 0.2f * footnoteNumber).ToString("0.###", new System.Globalization.CultureInfo("")) + "");
+                content.Operators.AppendString("" + lineSpacingStr + "");
             }
         }
 
@@ -410,8 +410,8 @@ internal sealed class PdfPageBuilder : PdfPartBase
         this.pageSetup.ContentHeight = (this.pageSetup.PageHeight) - (this.pageSetup.TopMargin) - (this.pageSetup.BottomMargin);
 
         // The start point is the top-left corner of the usable area.
-        this.pageSetup.Reserved1 = this.pageSetup.LeftMargin;
-        this.pageSetup.Reserved2 = this.pageSetup.PageHeight - this.pageSetup.TopMargin;
+        this.pageSetup.PositionX = this.pageSetup.LeftMargin;
+        this.pageSetup.PositionY = this.pageSetup.PageHeight - this.pageSetup.TopMargin;
     }
 }
 

@@ -1,7 +1,7 @@
 using System.Globalization;
 
 /// <summary>
-/// One line of notice text on a page, written as a text annotation over the rectangle that om sets.
+/// One line of notice text on a page, written as a text annotation over the rectangle that SetRectangle sets.
 /// </summary>
 internal sealed class ImageRegion : PdfPartBase
 {
@@ -18,7 +18,7 @@ internal sealed class ImageRegion : PdfPartBase
     /// <summary>
     /// Sets the rectangle, in points: left, bottom, right and top.
     /// </summary>
-    public void om(float left, float bottom, float right, float top)
+    public void SetRectangle(float left, float bottom, float right, float top)
     {
         this.left = left;
         this.bottom = bottom;
@@ -29,7 +29,7 @@ internal sealed class ImageRegion : PdfPartBase
     /// <summary>
     /// Writes the annotation with the given text.
     /// </summary>
-    public void om(TextBuilder text)
+    public void SetText(TextBuilder text)
     {
         CultureInfo invariant = CultureInfo.InvariantCulture;
         OutputLog.AppendString("/Type /Annot /Subtype /FreeText /DA (1 0 0 rg) /Rect [");

@@ -5,22 +5,22 @@ using SautinSoft.PdfVision;
 using SkiaSharp;
 
 /// <summary>
-/// The content of one page; lv holds the drawing operators that ly writes.
+/// The content of one page; Operators holds the drawing operators that WriteContent writes.
 /// </summary>
 internal sealed class PageContent
 {
-    public TextBuilder lv;
+    public TextBuilder Operators;
 
     public PageContent()
     {
-        lv = new TextBuilder();
+        Operators = new TextBuilder();
     }
 
     /// <summary>
     /// Places the next image on this page. The layout's page counter (Flags) tells which image is
     /// next. Returns 2 on the last page and 0 while more images follow.
     /// </summary>
-    public int ly(RenderContext context, ArrayList images, TextFlowList textFlows, ElementRegistry registry, ElementCollection elements, PageLayout layout, LayoutState state, int index, ImageToPdfOptions options)
+    public int WriteContent(RenderContext context, ArrayList images, TextFlowList textFlows, ElementRegistry registry, ElementCollection elements, PageLayout layout, LayoutState state, int index, ImageToPdfOptions options)
     {
         int next = layout.Flags;
         if (next < images.Count)
@@ -43,8 +43,8 @@ internal sealed class PageContent
                     layout.PageHeight = height + layout.TopMargin + layout.BottomMargin;
                     layout.ContentWidth = width;
                     layout.ContentHeight = height;
-                    layout.Reserved1 = layout.LeftMargin;
-                    layout.Reserved2 = layout.PageHeight - layout.TopMargin;
+                    layout.PositionX = layout.LeftMargin;
+                    layout.PositionY = layout.PageHeight - layout.TopMargin;
                 }
                 else if (options.FitImageToPageSize && (width > layout.ContentWidth || height > layout.ContentHeight))
                 {
@@ -57,7 +57,7 @@ internal sealed class PageContent
                 ContentElement element = elements.CreateElement(context, this, next);
                 element.SetImage(bitmap, options.CompressionType);
                 // The image's top-left corner sits at the start point of the usable area.
-                lv.AppendString("q " + Format(width) + " 0 0 " + Format(height) + " " + Format(layout.Reserved1) + " " + Format(layout.Reserved2 - height) + " cm " + element.GetName() + " Do Q\n");
+                Operators.AppendString("q " + Format(width) + " 0 0 " + Format(height) + " " + Format(layout.PositionX) + " " + Format(layout.PositionY - height) + " cm " + element.GetName() + " Do Q\n");
             }
         }
         return next + 1 >= images.Count ? 2 : 0;

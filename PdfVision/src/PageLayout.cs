@@ -1,13 +1,13 @@
 using System;
 
 /// <summary>
-/// Page and content sizes are in points. Reserved1 and Reserved2 stay 0 unless copied from another
-/// layout.
+/// Page and content sizes are in points. PositionX and PositionY, the top left corner of the next
+/// image, stay 0 until a page sets them or they are copied from another layout.
 /// </summary>
 internal sealed class PageLayout
 {
-    public double Reserved1;
-    public double Reserved2;
+    public double PositionX;
+    public double PositionY;
     public int Flags;
     public double LeftMargin;
     public double RightMargin;
@@ -55,8 +55,8 @@ internal sealed class PageLayout
     }
     public void CopyFrom(PageLayout other)
     {
-        Reserved1 = other.Reserved1;
-        Reserved2 = other.Reserved2;
+        PositionX = other.PositionX;
+        PositionY = other.PositionY;
         Flags = other.Flags;
         LeftMargin = other.LeftMargin;
         RightMargin = other.RightMargin;

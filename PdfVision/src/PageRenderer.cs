@@ -59,9 +59,9 @@ internal sealed class PageRenderer : PdfPartBase
 	}
 	public int Convert(RenderContext context, PageContent page, int pageIndex, ImageToPdfOptions options)
 	{
-		int result = page.ly(context, elements, textFlows, elementRegistry, elementCollection, pageLayout, layoutState, pageIndex, options);
+		int result = page.WriteContent(context, elements, textFlows, elementRegistry, elementCollection, pageLayout, layoutState, pageIndex, options);
 		// Detail is read from the page after conversion, so it reflects this call.
-		Output.Detail = page.lv;
+		Output.Detail = page.Operators;
 		return result;
 	}
 	public void MergePages(RenderContext context)
@@ -78,8 +78,8 @@ internal sealed class PageRenderer : PdfPartBase
 		{
 			PageNumberEntry entry = (PageNumberEntry)layoutState.Nodes[i];
 			ImageRegion region = new ImageRegion(context, layoutState);
-			region.om(entry.scale, entry.height, entry.width, entry.height - entry.shift);
-			region.om(entry.text);
+			region.SetRectangle(entry.scale, entry.height, entry.width, entry.height - entry.shift);
+			region.SetText(entry.text);
 			OutputLog.AppendString(region.GetReference());
 			OutputLog.AppendString(StringTable.GetString(-485958174));
 		}
