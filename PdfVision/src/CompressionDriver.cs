@@ -48,7 +48,7 @@ internal sealed class CompressionDriver
         pendingOutput = false;
         endOfInput = false;
         headerState = 1;
-        context.afd.__n71a0138d80d376f21f8e8fc0();
+        context.afd.Reset();
         context.aon.crx();
         context.amo = null;
     }
@@ -57,7 +57,7 @@ internal sealed class CompressionDriver
     {
         ComputeGeometry();
         ResolveTemplates();
-        context.aoo.__naf9a5a1f848f110a464918f9();
+        context.aoo.StartPass();
         context.aok.aez();
         // Set last, so GetNext switches to context.aok only after geometry, templates and both
         // setup calls have run.

@@ -51,33 +51,32 @@ internal struct Slot
 {
 	private object value;
 
-	public int dfh()
+	public int ToInt()
 	{
 		return Convert.ToInt32(value);
 	}
 
-	public void bdb(object value)
+	public void Set(object value)
 	{
 		this.value = value;
 	}
 }
 
 /// <summary>
-/// The input being decoded: avs holds the codec's state, avy the client data and avj the name that
-/// messages report. axg reports an error and axh a warning.
+/// The input being decoded: the codec's state, the client data and the name that messages report.
 /// </summary>
 internal sealed class Input
 {
-	public object avs;
-	public object avy;
-	public string avj;
+	public object State;
+	public object ClientData;
+	public string Name;
 
-	public static void axg(Input input, object clientData, string module, string format, object[] args)
+	public static void Error(Input input, object clientData, string module, string format, object[] args)
 	{
 		Trace.TraceError(module + ": " + string.Format(format, args));
 	}
 
-	public static void axh(Input input, object clientData, string module, string format, object[] args)
+	public static void Warning(Input input, object clientData, string module, string format, object[] args)
 	{
 		Trace.TraceWarning(module + ": " + string.Format(format, args));
 	}
@@ -104,13 +103,13 @@ internal sealed class HuffmanTable : Table
 }
 
 /// <summary>
-/// State of the ZIP codec: chl the quality, chm its flags and chk the zlib stream.
+/// State of the ZIP codec: the quality, its flags and the zlib stream.
 /// </summary>
 internal sealed class ZipState
 {
-	public int chl;
-	public int chm;
-	public InflaterState chk;
+	public int Quality;
+	public int Flags;
+	public InflaterState Stream;
 }
 
 internal sealed partial class BlockDecoder
@@ -131,14 +130,14 @@ internal abstract class ErrorHandlerBase
 	/// <summary>
 	/// Reports a warning; the base reports none.
 	/// </summary>
-	public virtual void __n13f3641ddcde3cabe1fc87b2()
+	public virtual void EmitWarning()
 	{
 	}
 
 	/// <summary>
 	/// The text of the current message; the base holds none.
 	/// </summary>
-	public virtual string __n90ff1b2d37e487a25e89b71a()
+	public virtual string FormatMessage()
 	{
 		return string.Empty;
 	}
@@ -146,23 +145,22 @@ internal abstract class ErrorHandlerBase
 	/// <summary>
 	/// Resets the error state before a new image; the base keeps none.
 	/// </summary>
-	public virtual void __n71a0138d80d376f21f8e8fc0()
+	public virtual void Reset()
 	{
 	}
 }
 
 /// <summary>
-/// The decoding session that FailureHandler reports for: des() gives its input, and ayq.cxw()
-/// releases it after an error.
+/// The decoding session that FailureHandler reports for; its resource is released after an error.
 /// </summary>
 internal abstract class Session
 {
-	public SessionResource ayq;
+	public SessionResource Resource;
 
-	public abstract Input des();
+	public abstract Input GetInput();
 }
 
 internal abstract class SessionResource
 {
-	public abstract void cxw();
+	public abstract void Release();
 }

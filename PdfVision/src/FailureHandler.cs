@@ -13,18 +13,18 @@ internal sealed class FailureHandler : ErrorHandlerBase
     }
     public override void ThrowError()
     {
-        string message = __n90ff1b2d37e487a25e89b71a();
-        // The message reaches Input.axg before session.ayq.cxw() runs and before the throw.
-        Input.axg(session.des(), session.des().avy, StringTable.GetString(-485957628), StringTable.GetString(-485960314), new object[] { message });
+        string message = FormatMessage();
+        // The message reaches Input.Error before session.Resource.Release() runs and before the throw.
+        Input.Error(session.GetInput(), session.GetInput().ClientData, StringTable.GetString(-485957628), StringTable.GetString(-485960314), new object[] { message });
 
-        session.ayq.cxw();
+        session.Resource.Release();
 
         throw new Exception(message);
     }
-    public override void __n13f3641ddcde3cabe1fc87b2()
+    public override void EmitWarning()
     {
-        string message = __n90ff1b2d37e487a25e89b71a();
-        Input.axh(session.des(), session.des().avy, StringTable.GetString(-485957628), StringTable.GetString(-485960314), new object[] { message });
+        string message = FormatMessage();
+        Input.Warning(session.GetInput(), session.GetInput().ClientData, StringTable.GetString(-485957628), StringTable.GetString(-485960314), new object[] { message });
     }
     Session session;
 }

@@ -17,7 +17,7 @@ internal abstract class ProgressHooks
     /// <summary>
     /// Starts the pass that OnComplete ends.
     /// </summary>
-    public abstract void __naf9a5a1f848f110a464918f9();
+    public abstract void StartPass();
 
     protected ProgressHooks()
     {

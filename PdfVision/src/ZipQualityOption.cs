@@ -5,16 +5,16 @@ internal sealed class ZipQualityOption : Table
     }
     public override bool SetOption(Input input, Option option, Slot[] values)
     {
-        ZipState state = (object)input.avs as ZipState;
+        ZipState state = (object)input.State as ZipState;
         if (option == Option.ZIPQUALITY)
         {
-            state.chl = values[0].dfh();
-            if ((state.chm & 2) != 0 && state.chk.DeflateParams(state.chl, 0) != 0)
+            state.Quality = values[0].ToInt();
+            if ((state.Flags & 2) != 0 && state.Stream.DeflateParams(state.Quality, 0) != 0)
             {
-                Input.axg(input, input.avy, StringTable.GetString(-485961342), StringTable.GetString(-485961323), new object[]
+                Input.Error(input, input.ClientData, StringTable.GetString(-485961342), StringTable.GetString(-485961323), new object[]
                 {
-                    input.avj,
-                    state.chk.message
+                    input.Name,
+                    state.Stream.message
                 });
                 return false;
             }
@@ -24,11 +24,11 @@ internal sealed class ZipQualityOption : Table
     }
     public override Slot[] GetOption(Input input, Option option)
     {
-        ZipState state = (object)input.avs as ZipState;
+        ZipState state = (object)input.State as ZipState;
         if (option == Option.ZIPQUALITY)
         {
             Slot[] result = new Slot[1];
-            result[0].bdb((object)state.chl);
+            result[0].Set((object)state.Quality);
             return result;
         }
         return base.GetOption(input, option);
