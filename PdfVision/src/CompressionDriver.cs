@@ -33,11 +33,11 @@ internal sealed class CompressionDriver
     */
     public ReadResult GetNext()
     {
-        // While running, reads go to context.aok. DecodeNext serves only the span from
+        // While running, reads go to context.Coefficients. DecodeNext serves only the span from
         // construction or Reset up to Start.
         if (running)
         {
-            return context.aok.cxr();
+            return context.Coefficients.ConsumeData();
         }
         return DecodeNext();
     }
@@ -48,27 +48,27 @@ internal sealed class CompressionDriver
         pendingOutput = false;
         endOfInput = false;
         headerState = 1;
-        context.afd.Reset();
-        context.aon.crx();
-        context.amo = null;
+        context.ErrorHandler.Reset();
+        context.Markers.Reset();
+        context.CoefficientBits = null;
     }
 
     public void Start()
     {
         ComputeGeometry();
         ResolveTemplates();
-        context.aoo.StartPass();
-        context.aok.aez();
-        // Set last, so GetNext switches to context.aok only after geometry, templates and both
-        // setup calls have run.
+        context.Progress.StartPass();
+        context.Coefficients.StartInputPass();
+        // Set last, so GetNext switches to context.Coefficients only after geometry, templates and
+        // both setup calls have run.
         running = true;
     }
 
     public void Stop()
     {
-        // The callback runs before running is cleared. A null OnComplete throws NullReferenceException
-        // here.
-        context.aoo.OnComplete.Invoke();
+        // The callback runs before running is cleared. A null OnComplete throws
+        // NullReferenceException here.
+        context.Progress.OnComplete.Invoke();
         running = false;
     }
 
@@ -84,29 +84,30 @@ internal sealed class CompressionDriver
 
     public void ChooseScale()
     {
-        // Picks the smallest factor f from 1 to 15 with alo * aoe <= alp * f, or 16 if none fits.
-        // Example: alo 3, aoe 8 and alp 5 give 24 <= 5f, so f = 5.
+        // Picks the smallest factor f from 1 to 15 with ScaleNumerator * BlockSize <=
+        // ScaleDenominator * f, or 16 if none fits. Example: ScaleNumerator 3, BlockSize 8 and
+        // ScaleDenominator 5 give 24 <= 5f, so f = 5.
         int factor = 16;
         for (int f = 1; f < 16; f++)
         {
-            if (context.alo * context.aoe <= context.alp * f)
+            if (context.ScaleNumerator * context.BlockSize <= context.ScaleDenominator * f)
             {
                 factor = f;
                 break;
             }
         }
 
-        // The long casts keep alj * factor from overflowing int before the division.
-        context.amc = (int)MathHelper.bly(context.alj * (long)factor, (long)context.aoe);
-        context.amd = (int)MathHelper.bly(context.alk * (long)factor, (long)context.aoe);
-        context.anp = factor;
-        context.anq = factor;
+        // The long casts keep ImageWidth * factor from overflowing int before the division.
+        context.OutputWidth = (int)MathHelper.DivRoundUp(context.ImageWidth * (long)factor, (long)context.BlockSize);
+        context.OutputHeight = (int)MathHelper.DivRoundUp(context.ImageHeight * (long)factor, (long)context.BlockSize);
+        context.MinHorizontalBlockSize = factor;
+        context.MinVerticalBlockSize = factor;
 
-        for (int i = 0; i < context.all; i++)
+        for (int i = 0; i < context.ComponentCount; i++)
         {
-            Tile mx = context.czd()[i];
-            mx.bsy = context.anp;
-            mx.bsz = context.anq;
+            Tile tile = context.GetTiles()[i];
+            tile.HorizontalBlockSize = context.MinHorizontalBlockSize;
+            tile.VerticalBlockSize = context.MinVerticalBlockSize;
         }
     }
 
@@ -120,38 +121,38 @@ internal sealed class CompressionDriver
         ReadResult sta;
         while (true)
         {
-            sta = context.aon.dki();
+            sta = context.Markers.ReadMarkers();
             switch (sta)
             {
                 case ReadResult.Stop:
                     // Once set, every later call returns Stop without reading. A Stop inside the
-                    // header reports TooManyEndMarkers when csa() holds; after the header, amm is
-                    // clamped to amk.
+                    // header reports TooManyEndMarkers when SawFrameHeader() holds; after the
+                    // header, OutputScanNumber is clamped to InputScanNumber.
                     endOfInput = true;
                     if (headerState != 0)
                     {
-                        if (context.aon.csa())
+                        if (context.Markers.SawFrameHeader())
                         {
-                            context.afg(ErrorCode.TooManyEndMarkers);
+                            context.ReportError(ErrorCode.TooManyEndMarkers);
                         }
                     }
-                    else if (context.amm > context.amk)
+                    else if (context.OutputScanNumber > context.InputScanNumber)
                     {
-                        context.amm = context.amk;
+                        context.OutputScanNumber = context.InputScanNumber;
                     }
                     return sta;
 
                 case ReadResult.NewLength:
                     if (headerState != 0)
                     {
-                        // InitializeParameters runs only on the first NewLength. With anu == 0 the
-                        // loop reads on in state 2 without running it again; otherwise the header
-                        // ends and the caller sees NewLength.
+                        // InitializeParameters runs only on the first NewLength. With
+                        // ScanComponentCount == 0 the loop reads on in state 2 without running it
+                        // again; otherwise the header ends and the caller sees NewLength.
                         if (headerState == 1)
                         {
                             InitializeParameters();
                         }
-                        if (context.anu == 0)
+                        if (context.ScanComponentCount == 0)
                         {
                             headerState = 2;
                             continue;
@@ -162,16 +163,16 @@ internal sealed class CompressionDriver
 
                     if (!pendingOutput)
                     {
-                        context.afg(ErrorCode.MissingNewLength);
+                        context.ReportError(ErrorCode.MissingNewLength);
                     }
 
-                    if (context.anu != 0)
+                    if (context.ScanComponentCount != 0)
                     {
-                        context.aom.Start();
+                        context.InputController.Start();
                         return sta;
                     }
-                    // break leaves only the switch, so a NewLength with anu == 0 after the header
-                    // is skipped and reading continues.
+                    // break leaves only the switch, so a NewLength with ScanComponentCount == 0
+                    // after the header is skipped and reading continues.
                     break;
 
                 default:
@@ -182,172 +183,173 @@ internal sealed class CompressionDriver
 
     void InitializeParameters()
     {
-        if (context.alk > MaxDimension || context.alj > MaxDimension)
+        if (context.ImageHeight > MaxDimension || context.ImageWidth > MaxDimension)
         {
-            context.afg(ErrorCode.ImageTooLarge, MaxDimension);
+            context.ReportError(ErrorCode.ImageTooLarge, MaxDimension);
         }
 
-        if (context.ams < 8 || context.ams > 12)
+        if (context.DataPrecision < 8 || context.DataPrecision > 12)
         {
-            context.afg(ErrorCode.InvalidSampleBits, context.ams);
+            context.ReportError(ErrorCode.InvalidSampleBits, context.DataPrecision);
         }
 
-        if (context.all > 10)
+        if (context.ComponentCount > 10)
         {
-            context.afg(ErrorCode.ValueOutOfRange, context.all, 10);
+            context.ReportError(ErrorCode.ValueOutOfRange, context.ComponentCount, 10);
         }
-        context.ann = 1;
-        context.ano = 1;
+        context.MaxHorizontalFactor = 1;
+        context.MaxVerticalFactor = 1;
 
-        for (int j = 0; j < context.all; j++)
+        for (int j = 0; j < context.ComponentCount; j++)
         {
-            if (context.czd()[j].btm() <= 0 || context.czd()[j].btm() > 4 ||
-                context.czd()[j].btn() <= 0 || context.czd()[j].btn() > 4)
+            if (context.GetTiles()[j].GetHorizontalFactor() <= 0 || context.GetTiles()[j].GetHorizontalFactor() > 4 ||
+                context.GetTiles()[j].GetVerticalFactor() <= 0 || context.GetTiles()[j].GetVerticalFactor() > 4)
             {
-                context.afg(ErrorCode.InvalidResolution);
+                context.ReportError(ErrorCode.InvalidResolution);
             }
 
-            context.ann = Math.Max(context.ann, context.czd()[j].btm());
-            context.ano = Math.Max(context.ano, context.czd()[j].btn());
+            context.MaxHorizontalFactor = Math.Max(context.MaxHorizontalFactor, context.GetTiles()[j].GetHorizontalFactor());
+            context.MaxVerticalFactor = Math.Max(context.MaxVerticalFactor, context.GetTiles()[j].GetVerticalFactor());
         }
 
-        // Either condition forces aoe to 8 whatever aob holds, the same setting as aob = 63.
-        if (context.amu || (context.amv && context.anu != 0))
+        // Either condition forces BlockSize to 8 whatever SpectralEnd holds, the same setting as
+        // SpectralEnd = 63.
+        if (context.IsBaseline || (context.IsProgressive && context.ScanComponentCount != 0))
         {
-            context.aoe = 8;
-            context.aof = MathHelper.blq;
-            context.aog = 63;
+            context.BlockSize = 8;
+            context.NaturalOrder = MathHelper.Order8;
+            context.SpectralLimit = 63;
         }
         else
         {
-            // Only aob = n*n - 1 for n = 1..16 is accepted, and aoe becomes n. For example, 15
-            // gives 4 and 255 gives 16. From 63 upward aog is capped at 63 and aof stays
-            // MathHelper.blq. Any other value reports InvalidOrder.
-            switch (context.aob)
+            // Only SpectralEnd = n*n - 1 for n = 1..16 is accepted, and BlockSize becomes n. For
+            // example, 15 gives 4 and 255 gives 16. From 63 upward SpectralLimit is capped at 63
+            // and NaturalOrder stays MathHelper.Order8. Any other value reports InvalidOrder.
+            switch (context.SpectralEnd)
             {
                 case 0:
-                    context.aoe = 1;
-                    context.aof = MathHelper.blq;
-                    context.aog = context.aob;
+                    context.BlockSize = 1;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = context.SpectralEnd;
                     break;
                 case 3:
-                    context.aoe = 2;
-                    context.aof = MathHelper.blw;
-                    context.aog = context.aob;
+                    context.BlockSize = 2;
+                    context.NaturalOrder = MathHelper.Order2;
+                    context.SpectralLimit = context.SpectralEnd;
                     break;
                 case 8:
-                    context.aoe = 3;
-                    context.aof = MathHelper.blv;
-                    context.aog = context.aob;
+                    context.BlockSize = 3;
+                    context.NaturalOrder = MathHelper.Order3;
+                    context.SpectralLimit = context.SpectralEnd;
                     break;
                 case 15:
-                    context.aoe = 4;
-                    context.aof = MathHelper.blu;
-                    context.aog = context.aob;
+                    context.BlockSize = 4;
+                    context.NaturalOrder = MathHelper.Order4;
+                    context.SpectralLimit = context.SpectralEnd;
                     break;
                 case 24:
-                    context.aoe = 5;
-                    context.aof = MathHelper.blt;
-                    context.aog = context.aob;
+                    context.BlockSize = 5;
+                    context.NaturalOrder = MathHelper.Order5;
+                    context.SpectralLimit = context.SpectralEnd;
                     break;
                 case 35:
-                    context.aoe = 6;
-                    context.aof = MathHelper.bls;
-                    context.aog = context.aob;
+                    context.BlockSize = 6;
+                    context.NaturalOrder = MathHelper.Order6;
+                    context.SpectralLimit = context.SpectralEnd;
                     break;
                 case 48:
-                    context.aoe = 7;
-                    context.aof = MathHelper.blr;
-                    context.aog = context.aob;
+                    context.BlockSize = 7;
+                    context.NaturalOrder = MathHelper.Order7;
+                    context.SpectralLimit = context.SpectralEnd;
                     break;
                 case 63:
-                    context.aoe = 8;
-                    context.aof = MathHelper.blq;
-                    context.aog = 63;
+                    context.BlockSize = 8;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = 63;
                     break;
                 case 80:
-                    context.aoe = 9;
-                    context.aof = MathHelper.blq;
-                    context.aog = 63;
+                    context.BlockSize = 9;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = 63;
                     break;
                 case 99:
-                    context.aoe = 10;
-                    context.aof = MathHelper.blq;
-                    context.aog = 63;
+                    context.BlockSize = 10;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = 63;
                     break;
                 case 120:
-                    context.aoe = 11;
-                    context.aof = MathHelper.blq;
-                    context.aog = 63;
+                    context.BlockSize = 11;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = 63;
                     break;
                 case 143:
-                    context.aoe = 12;
-                    context.aof = MathHelper.blq;
-                    context.aog = 63;
+                    context.BlockSize = 12;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = 63;
                     break;
                 case 168:
-                    context.aoe = 13;
-                    context.aof = MathHelper.blq;
-                    context.aog = 63;
+                    context.BlockSize = 13;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = 63;
                     break;
                 case 195:
-                    context.aoe = 14;
-                    context.aof = MathHelper.blq;
-                    context.aog = 63;
+                    context.BlockSize = 14;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = 63;
                     break;
                 case 224:
-                    context.aoe = 15;
-                    context.aof = MathHelper.blq;
-                    context.aog = 63;
+                    context.BlockSize = 15;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = 63;
                     break;
                 case 255:
-                    context.aoe = 16;
-                    context.aof = MathHelper.blq;
-                    context.aog = 63;
+                    context.BlockSize = 16;
+                    context.NaturalOrder = MathHelper.Order8;
+                    context.SpectralLimit = 63;
                     break;
                 default:
-                    context.afg(ErrorCode.InvalidOrder, context.aoa, context.aob, context.aoc, context.aod);
+                    context.ReportError(ErrorCode.InvalidOrder, context.SpectralStart, context.SpectralEnd, context.ApproxHigh, context.ApproxLow);
 
                     break;
             }
 
         }
 
-        context.anp = context.aoe;
-        context.anq = context.aoe;
+        context.MinHorizontalBlockSize = context.BlockSize;
+        context.MinVerticalBlockSize = context.BlockSize;
 
-        for (int i = 0; i < context.all; i++)
+        for (int i = 0; i < context.ComponentCount; i++)
         {
-            Tile mx = context.czd()[i];
-            mx.bsy = context.aoe;
-            mx.bsz = context.aoe;
-            // These products are formed in int before the cast. While the checks above hold, alj
-            // and alk are at most 65500 and the factors at most 4, so the products stay below
-            // 262001.
-            mx.btr((int)MathHelper.bly((long)(context.alj * mx.btm()),
-              (long)(context.ann * context.aoe)));
-            mx.bsx = (int)MathHelper.bly((long)(context.alk * mx.btn()),
-              (long)(context.ano * context.aoe));
-            mx.bta = (int)MathHelper.bly((long)(context.alj * mx.btm()),
-              (long)context.ann);
-            mx.btb = (int)MathHelper.bly((long)(context.alk * mx.btn()),
-              (long)context.ano);
-            mx.btc = true;
-            mx.btj = null;
+            Tile tile = context.GetTiles()[i];
+            tile.HorizontalBlockSize = context.BlockSize;
+            tile.VerticalBlockSize = context.BlockSize;
+            // These products are formed in int before the cast. While the checks above hold,
+            // ImageWidth and ImageHeight are at most 65500 and the factors at most 4, so the
+            // products stay below 262001.
+            tile.SetWidthInBlocks((int)MathHelper.DivRoundUp((long)(context.ImageWidth * tile.GetHorizontalFactor()),
+              (long)(context.MaxHorizontalFactor * context.BlockSize)));
+            tile.HeightInBlocks = (int)MathHelper.DivRoundUp((long)(context.ImageHeight * tile.GetVerticalFactor()),
+              (long)(context.MaxVerticalFactor * context.BlockSize));
+            tile.DownsampledWidth = (int)MathHelper.DivRoundUp((long)(context.ImageWidth * tile.GetHorizontalFactor()),
+              (long)context.MaxHorizontalFactor);
+            tile.DownsampledHeight = (int)MathHelper.DivRoundUp((long)(context.ImageHeight * tile.GetVerticalFactor()),
+              (long)context.MaxVerticalFactor);
+            tile.IsNeeded = true;
+            tile.QuantTable = null;
 
         }
 
-        context.anr = (int)MathHelper.bly((long)context.alk, (long)(context.ano * context.aoe));
+        context.TotalMcuRows = (int)MathHelper.DivRoundUp((long)context.ImageHeight, (long)(context.MaxVerticalFactor * context.BlockSize));
 
-        // context.aom gets pendingOutput when this scan covers fewer tiles than all, or when amv
-        // is set.
-        if (context.anu < context.all || context.amv)
+        // context.InputController gets pendingOutput when this scan covers fewer tiles than
+        // ComponentCount, or when IsProgressive is set.
+        if (context.ScanComponentCount < context.ComponentCount || context.IsProgressive)
         {
-            context.aom.pendingOutput = true;
+            context.InputController.pendingOutput = true;
         }
         else
         {
-            context.aom.pendingOutput = false;
+            context.InputController.pendingOutput = false;
         }
 
     }
@@ -355,104 +357,107 @@ internal sealed class CompressionDriver
     void ResolveTemplates()
     {
 
-        for (int i = 0; i < context.anu; i++)
+        for (int i = 0; i < context.ScanComponentCount; i++)
         {
 
-            Tile mx = context.czd()[context.anv[i]];
+            Tile tile = context.GetTiles()[context.ScanComponents[i]];
 
-            // A tile that already holds a table keeps it. InitializeParameters sets btj to null,
-            // so templates are resolved again after each new parameter set.
-            if (mx.btj == null)
+            // A tile that already holds a table keeps it. InitializeParameters sets QuantTable to
+            // null, so templates are resolved again after each new parameter set.
+            if (tile.QuantTable == null)
             {
-                int plane = mx.bto();
-                if (plane < 0 || plane >= 4 || context.amp[plane] == null)
+                int plane = tile.GetQuantTableIndex();
+                if (plane < 0 || plane >= 4 || context.QuantTables[plane] == null)
                 {
-                    context.afg(ErrorCode.MissingTemplate, plane);
+                    context.ReportError(ErrorCode.MissingTemplate, plane);
                 }
 
                 CodeTable templ = new CodeTable();
-                // BlockCopy counts bytes, so Length * 2 assumes two-byte elements in uk. The tile
-                // gets a new CodeTable, so writes to its uk do not reach amp[plane].
-                Buffer.BlockCopy(context.amp[plane].uk, 0, templ.uk, 0, templ.uk.Length * 2);    //array copy
-                templ.ul(context.amp[plane].ul());
-                mx.btj = templ;
+                // BlockCopy counts bytes, so Length * 2 assumes two-byte elements in Values. The
+                // tile gets a new CodeTable, so writes to its Values do not reach
+                // QuantTables[plane].
+                Buffer.BlockCopy(context.QuantTables[plane].Values, 0, templ.Values, 0, templ.Values.Length * 2);    //array copy
+                templ.SetFlag(context.QuantTables[plane].GetFlag());
+                tile.QuantTable = templ;
 
-                context.czd()[context.anv[i]] = mx;
+                context.GetTiles()[context.ScanComponents[i]] = tile;
             }
         }
     }
 
     void ComputeGeometry()
     {
-        if (context.anu == 1)
+        if (context.ScanComponentCount == 1)
         {
-            Tile mx = context.czd()[context.anv[0]];
-            context.anw = mx.btr();
-            context.anx = mx.bsx;
-            mx.btd = 1;
-            mx.bte = 1;
-            mx.btf = 1;
-            mx.btg = mx.bsy;
-            mx.bth = 1;
-            // The remainder is kept in 1..btn, so an exact multiple gives btn rather than 0.
-            // Example: bsx 10 with btn 2 gives 2, and bsx 7 gives 1.
-            int mod = mx.bsx % mx.btn();
+            Tile tile = context.GetTiles()[context.ScanComponents[0]];
+            context.McusPerRow = tile.GetWidthInBlocks();
+            context.McuRowsInScan = tile.HeightInBlocks;
+            tile.McuWidth = 1;
+            tile.McuHeight = 1;
+            tile.McuBlocks = 1;
+            tile.McuSampleWidth = tile.HorizontalBlockSize;
+            tile.LastColumnWidth = 1;
+            // The remainder is kept in 1..GetVerticalFactor, so an exact multiple gives
+            // GetVerticalFactor rather than 0. Example: HeightInBlocks 10 with GetVerticalFactor 2
+            // gives 2, and HeightInBlocks 7 gives 1.
+            int mod = tile.HeightInBlocks % tile.GetVerticalFactor();
             if (mod == 0)
             {
-                mod = mx.btn();
+                mod = tile.GetVerticalFactor();
             }
 
-            mx.bti = mod;
-            context.czd()[context.anv[0]] = mx;
-            context.any = 1;
-            context.anz[0] = 0;
+            tile.LastRowHeight = mod;
+            context.GetTiles()[context.ScanComponents[0]] = tile;
+            context.BlocksInMcu = 1;
+            context.McuMembership[0] = 0;
         }
         else
         {
 
-            // Reached only when anu is not 1, so 0 is reported here as well as counts above 4.
-            if (context.anu <= 0 || context.anu > 4)
+            // Reached only when ScanComponentCount is not 1, so 0 is reported here as well as
+            // counts above 4.
+            if (context.ScanComponentCount <= 0 || context.ScanComponentCount > 4)
             {
-                context.afg(ErrorCode.ValueOutOfRange, context.anu, 4);
+                context.ReportError(ErrorCode.ValueOutOfRange, context.ScanComponentCount, 4);
             }
 
-            context.anw = (int)MathHelper.bly((long)context.alj, (long)(context.ann * context.aoe));
-            context.anx = (int)MathHelper.bly((long)context.alk, (long)(context.ano * context.aoe));
+            context.McusPerRow = (int)MathHelper.DivRoundUp((long)context.ImageWidth, (long)(context.MaxHorizontalFactor * context.BlockSize));
+            context.McuRowsInScan = (int)MathHelper.DivRoundUp((long)context.ImageHeight, (long)(context.MaxVerticalFactor * context.BlockSize));
 
-            context.any = 0;
+            context.BlocksInMcu = 0;
 
-            for (int i = 0; i < context.anu; i++)
+            for (int i = 0; i < context.ScanComponentCount; i++)
             {
 
-                Tile mx = context.czd()[context.anv[i]];
-                mx.btd = mx.btm();
-                mx.bte = mx.btn();
-                mx.btf = mx.btd * mx.bte;
-                mx.btg = mx.btd * mx.bsy;
-                // Same rule as for bti: with btd 2, btr 8 gives 2 and btr 9 gives 1.
-                int mod = mx.btr() % mx.btd;
+                Tile tile = context.GetTiles()[context.ScanComponents[i]];
+                tile.McuWidth = tile.GetHorizontalFactor();
+                tile.McuHeight = tile.GetVerticalFactor();
+                tile.McuBlocks = tile.McuWidth * tile.McuHeight;
+                tile.McuSampleWidth = tile.McuWidth * tile.HorizontalBlockSize;
+                // Same rule as for LastRowHeight: with McuWidth 2, btr 8 gives 2 and btr 9 gives 1.
+                int mod = tile.GetWidthInBlocks() % tile.McuWidth;
                 if (mod == 0)
-                    mod = mx.btd;
+                    mod = tile.McuWidth;
 
-                mx.bth = mod;
+                tile.LastColumnWidth = mod;
 
-                mod = mx.bsx % mx.bte;
+                mod = tile.HeightInBlocks % tile.McuHeight;
                 if (mod == 0)
-                    mod = mx.bte;
-                mx.bti = mod;
-                int more = mx.btf;
-                // anz holds at most 10 entries, and each scanned tile takes btd * bte of them.
-                // Example: factors 2x2, 1x1 and 1x1 use 4 + 1 + 1 = 6.
-                if (context.any + more > 10)
+                    mod = tile.McuHeight;
+                tile.LastRowHeight = mod;
+                int more = tile.McuBlocks;
+                // McuMembership holds at most 10 entries, and each scanned tile takes McuWidth *
+                // McuHeight of them. Example: factors 2x2, 1x1 and 1x1 use 4 + 1 + 1 = 6.
+                if (context.BlocksInMcu + more > 10)
                 {
-                    context.afg(ErrorCode.TooManyStripes);
+                    context.ReportError(ErrorCode.TooManyStripes);
                 }
-                context.czd()[context.anv[i]] = mx;
+                context.GetTiles()[context.ScanComponents[i]] = tile;
                 while (more-- > 0)
                 {
-                    // anz stores the position i in the scan list, not the tile index taken from
-                    // anv.
-                    context.anz[context.any++] = i;
+                    // McuMembership stores the position i in the scan list, not the tile index
+                    // taken from ScanComponents.
+                    context.McuMembership[context.BlocksInMcu++] = i;
                 }
 
             }

@@ -1,71 +1,71 @@
 using System;
 
 /// <summary>
-/// The state that CompressionDriver reads and sets while it takes an image in: alj and alk the
-/// image size, all the tile count, czd() the tiles, anu and anv the tiles of the current scan,
-/// aob the coefficient range that picks the block size aoe and its order aof. Only that fragment
-/// uses it, and no job reaches it. The host that reads the markers (aon), the coefficients (aok)
-/// and the entropy-coded data (aoo), and reports errors (afg, afd), is not part of these sources.
+/// The state that CompressionDriver reads and sets while it takes an image in: the image size,
+/// the tiles and those of the current scan, and the coefficient range that picks the block size
+/// and its order. Only that fragment uses it, and no job reaches it. The host that reads the
+/// markers, the coefficients and the entropy-coded data, and reports errors, is not part of these
+/// sources.
 /// </summary>
 internal abstract class EncoderContext
 {
-	public ErrorHandlerBase afd;
-	public int alj;
-	public int alk;
-	public int all;
-	public int alo;
-	public int alp;
-	public int amc;
-	public int amd;
-	public int amk;
-	public int amm;
-	public object amo;
-	public CodeTable[] amp = new CodeTable[4];
-	public int ams;
-	public bool amu;
-	public bool amv;
-	public int ann;
-	public int ano;
-	public int anp;
-	public int anq;
-	public int anr;
-	public int anu;
-	public int[] anv = new int[4];
-	public int anw;
-	public int anx;
-	public int any;
-	public int[] anz = new int[10];
-	public int aoa;
-	public int aob;
-	public int aoc;
-	public int aod;
-	public int aoe;
-	public int[] aof;
-	public int aog;
-	public CoefficientInput aok;
-	public CompressionDriver aom;
-	public MarkerInput aon;
-	public ProgressHooks aoo;
+	public ErrorHandlerBase ErrorHandler;
+	public int ImageWidth;
+	public int ImageHeight;
+	public int ComponentCount;
+	public int ScaleNumerator;
+	public int ScaleDenominator;
+	public int OutputWidth;
+	public int OutputHeight;
+	public int InputScanNumber;
+	public int OutputScanNumber;
+	public object CoefficientBits;
+	public CodeTable[] QuantTables = new CodeTable[4];
+	public int DataPrecision;
+	public bool IsBaseline;
+	public bool IsProgressive;
+	public int MaxHorizontalFactor;
+	public int MaxVerticalFactor;
+	public int MinHorizontalBlockSize;
+	public int MinVerticalBlockSize;
+	public int TotalMcuRows;
+	public int ScanComponentCount;
+	public int[] ScanComponents = new int[4];
+	public int McusPerRow;
+	public int McuRowsInScan;
+	public int BlocksInMcu;
+	public int[] McuMembership = new int[10];
+	public int SpectralStart;
+	public int SpectralEnd;
+	public int ApproxHigh;
+	public int ApproxLow;
+	public int BlockSize;
+	public int[] NaturalOrder;
+	public int SpectralLimit;
+	public CoefficientInput Coefficients;
+	public CompressionDriver InputController;
+	public MarkerInput Markers;
+	public ProgressHooks Progress;
 
-	public abstract Tile[] czd();
+	public abstract Tile[] GetTiles();
 
-	public abstract void afg(ErrorCode code, params int[] values);
+	public abstract void ReportError(ErrorCode code, params int[] values);
 }
 
 internal abstract class MarkerInput
 {
-	public abstract void crx();
+	public abstract void Reset();
 
-	public abstract ReadResult dki();
+	public abstract ReadResult ReadMarkers();
 
-	public abstract bool csa();
+	public abstract bool SawFrameHeader();
 }
 
 internal abstract class CoefficientInput
 {
-	public abstract ReadResult cxr();
+	public abstract ReadResult ConsumeData();
 
-	public abstract void aez();
+	public abstract void StartInputPass();
 }
 
 internal enum ReadResult
@@ -92,45 +92,45 @@ internal enum ErrorCode
 /// </summary>
 internal sealed class Tile
 {
-	public int bsx;
-	public int bsy;
-	public int bsz;
-	public int bta;
-	public int btb;
-	public bool btc;
-	public int btd;
-	public int bte;
-	public int btf;
-	public int btg;
-	public int bth;
-	public int bti;
-	public CodeTable btj;
+	public int HeightInBlocks;
+	public int HorizontalBlockSize;
+	public int VerticalBlockSize;
+	public int DownsampledWidth;
+	public int DownsampledHeight;
+	public bool IsNeeded;
+	public int McuWidth;
+	public int McuHeight;
+	public int McuBlocks;
+	public int McuSampleWidth;
+	public int LastColumnWidth;
+	public int LastRowHeight;
+	public CodeTable QuantTable;
 	private int horizontalFactor;
 	private int verticalFactor;
 	private int tableIndex;
 	private int widthInBlocks;
 
-	public int btm()
+	public int GetHorizontalFactor()
 	{
 		return horizontalFactor;
 	}
 
-	public int btn()
+	public int GetVerticalFactor()
 	{
 		return verticalFactor;
 	}
 
-	public int bto()
+	public int GetQuantTableIndex()
 	{
 		return tableIndex;
 	}
 
-	public int btr()
+	public int GetWidthInBlocks()
 	{
 		return widthInBlocks;
 	}
 
-	public void btr(int value)
+	public void SetWidthInBlocks(int value)
 	{
 		widthInBlocks = value;
 	}
@@ -141,15 +141,15 @@ internal sealed class Tile
 /// </summary>
 internal sealed class CodeTable
 {
-	public ushort[] uk = new ushort[64];
+	public ushort[] Values = new ushort[64];
 	private bool flag;
 
-	public bool ul()
+	public bool GetFlag()
 	{
 		return flag;
 	}
 
-	public void ul(bool value)
+	public void SetFlag(bool value)
 	{
 		flag = value;
 	}
@@ -158,18 +158,18 @@ internal sealed class CodeTable
 internal static class MathHelper
 {
 	// Zig-zag orders of the 8x8 down to the 2x2 block.
-	public static readonly int[] blq = NaturalOrder(8);
-	public static readonly int[] blr = NaturalOrder(7);
-	public static readonly int[] bls = NaturalOrder(6);
-	public static readonly int[] blt = NaturalOrder(5);
-	public static readonly int[] blu = NaturalOrder(4);
-	public static readonly int[] blv = NaturalOrder(3);
-	public static readonly int[] blw = NaturalOrder(2);
+	public static readonly int[] Order8 = NaturalOrder(8);
+	public static readonly int[] Order7 = NaturalOrder(7);
+	public static readonly int[] Order6 = NaturalOrder(6);
+	public static readonly int[] Order5 = NaturalOrder(5);
+	public static readonly int[] Order4 = NaturalOrder(4);
+	public static readonly int[] Order3 = NaturalOrder(3);
+	public static readonly int[] Order2 = NaturalOrder(2);
 
 	/// <summary>
 	/// Division rounded up: 7 by 2 gives 4.
 	/// </summary>
-	public static long bly(long a, long b)
+	public static long DivRoundUp(long a, long b)
 	{
 		return (a + b - 1L) / b;
 	}
