@@ -132,16 +132,16 @@ sealed class Inflater
 
 		// Bits 1–2 give the block type: 0 stored, 1 fixed codes, 2 dynamic codes, and 3 is
 		// rejected.
-		switch (NumericConversions.ShiftRightSigned(b, 1))
+		switch (NumericConversions.ShiftRightUnsigned(b, 1))
 		{
 		case 0:
-		    k = NumericConversions.ShiftRightSigned(k, 3);
+		    k = NumericConversions.ShiftRightUnsigned(k, 3);
 		    m -= 3;
 		    // Stored data starts on a byte boundary. After the 3 header bits, the leftover partial
 		    // byte is dropped; with m = 13, 10 remain and 2 more are discarded.
 		    b = m & 7;
 
-		    k = NumericConversions.ShiftRightSigned(k, b);
+		    k = NumericConversions.ShiftRightUnsigned(k, b);
 		    m -= b;
 
 		    State = 1;
@@ -159,21 +159,21 @@ sealed class Inflater
 			CurrentTree = new InflateCodes(bl[0], bd[0], tl[0], td[0], z);
 		    }
 
-		    k = NumericConversions.ShiftRightSigned(k, 3);
+		    k = NumericConversions.ShiftRightUnsigned(k, 3);
 		    m -= 3;
 
 		    State = 6;
 		    break;
 
 		case 2:
-		    k = NumericConversions.ShiftRightSigned(k, 3);
+		    k = NumericConversions.ShiftRightUnsigned(k, 3);
 		    m -= 3;
 
 		    State = 3;
 		    break;
 
 		case 3:
-		    k = NumericConversions.ShiftRightSigned(k, 3);
+		    k = NumericConversions.ShiftRightUnsigned(k, 3);
 		    m -= 3;
 		    State = 9;
 
@@ -197,7 +197,7 @@ sealed class Inflater
 
 		// The stored length is followed by its ones' complement, and any mismatch moves to the
 		// error state.
-		if ((NumericConversions.ShiftRightSigned(~k, 16) & 65535) != (k & 65535))
+		if ((NumericConversions.ShiftRightUnsigned(~k, 16) & 65535) != (k & 65535))
 		{
 		    State = 9;
 
@@ -301,7 +301,7 @@ sealed class Inflater
 
 		CodeLengths = new int[b];
 
-		k = NumericConversions.ShiftRightSigned(k, 14);
+		k = NumericConversions.ShiftRightUnsigned(k, 14);
 		m -= 14;
 
 		CodeLengthIndex = 0;
@@ -311,7 +311,7 @@ sealed class Inflater
 	    case 4:
 		// Bits 10–13 give how many 3-bit code-length code lengths follow (4 to 19). They are
 		// stored in the fixed order of codeLengthOrder.
-		while (CodeLengthIndex < 4 + NumericConversions.ShiftRightSigned(HeaderCounts, 10))
+		while (CodeLengthIndex < 4 + NumericConversions.ShiftRightUnsigned(HeaderCounts, 10))
 		{
 		    while (m < 3)
 		    {
@@ -325,7 +325,7 @@ sealed class Inflater
 
 		    CodeLengths[codeLengthOrder[CodeLengthIndex++]] = k & 7;
 
-		    k = NumericConversions.ShiftRightSigned(k, 3);
+		    k = NumericConversions.ShiftRightUnsigned(k, 3);
 		    m -= 3;
 		}
 
@@ -386,7 +386,7 @@ sealed class Inflater
 
 			if (c < 16)
 			{
-			    k = NumericConversions.ShiftRightSigned(k, b);
+			    k = NumericConversions.ShiftRightUnsigned(k, b);
 			    m -= b;
 
 			    CodeLengths[CodeLengthIndex++] = c;
@@ -407,12 +407,12 @@ sealed class Inflater
 				k |= (z.nextIn[p++] & 0xff) << m;
 			    }
 
-			    k = NumericConversions.ShiftRightSigned(k, b);
+			    k = NumericConversions.ShiftRightUnsigned(k, b);
 			    m -= b;
 
 			    j += (k & inflateMask[i]);
 
-			    k = NumericConversions.ShiftRightSigned(k, i);
+			    k = NumericConversions.ShiftRightUnsigned(k, i);
 			    m -= i;
 
 			    i = CodeLengthIndex;

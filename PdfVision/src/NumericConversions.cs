@@ -32,33 +32,33 @@ internal sealed class NumericConversions
     /// unchanged. This relies on unchecked arithmetic: in a checked context the addition throws
     /// OverflowException.
     /// </summary>
-    public static int ShiftRightSigned(int i1, int i2)
+    public static int ShiftRightUnsigned(int i1, int i2)
     {
         if (i1 >= 0)
             return i1 >> i2;
         else
             return (i1 >> i2) + (2 << ~i2);
     }
-    public static int ShiftRightSignedByLong(int i, long l)
+    public static int ShiftRightUnsignedByLong(int i, long l)
     {
         // Only the low 5 bits of the count take effect, and truncating the long to int keeps them.
-        return ShiftRightSigned(i, (int)l);
+        return ShiftRightUnsigned(i, (int)l);
     }
     /// <summary>
     /// Same correction for long, with the count masked to 6 bits, so the term is 2^(64 - i).
     /// Example: -1 shifted by 60 gives -1 + 16 = 15.
     /// </summary>
-    public static long ShiftRightSignedLong(long l, int i)
+    public static long ShiftRightUnsignedLong(long l, int i)
     {
         if (l >= 0)
             return l >> i;
         else
             return (l >> i) + (2L << ~i);
     }
-    public static long ShiftRightSignedLongByLong(long l1, long l2)
+    public static long ShiftRightUnsignedLongByLong(long l1, long l2)
     {
         // Only the low 6 bits of the count take effect, and truncating the long to int keeps them.
-        return ShiftRightSignedLong(l1, (int)l2);
+        return ShiftRightUnsignedLong(l1, (int)l2);
     }
     public static int ReadStream(Stream stream, byte[] by, int i, int count)
     {

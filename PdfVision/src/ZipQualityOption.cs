@@ -5,7 +5,7 @@ internal sealed class ZipQualityOption : Table
     }
     public override bool SetOption(Input input, Option option, Slot[] values)
     {
-        ZipState state = (object)input.State as ZipState;
+        ZipState state = input.State as ZipState;
         if (option == Option.ZIPQUALITY)
         {
             state.Quality = values[0].ToInt();
@@ -24,11 +24,11 @@ internal sealed class ZipQualityOption : Table
     }
     public override Slot[] GetOption(Input input, Option option)
     {
-        ZipState state = (object)input.State as ZipState;
+        ZipState state = input.State as ZipState;
         if (option == Option.ZIPQUALITY)
         {
             Slot[] result = new Slot[1];
-            result[0].Set((object)state.Quality);
+            result[0].Set(state.Quality);
             return result;
         }
         return base.GetOption(input, option);
