@@ -3,7 +3,8 @@ using System.Diagnostics;
 
 /// <summary>
 /// The parts that BlockDecoder, ZipQualityOption and FailureHandler are built on. Only these
-/// fragments use them, and no job reaches them: members are declared as the fragments call them.
+/// fragments use them, and no public method reaches them: members are declared as the fragments
+/// call them.
 /// </summary>
 internal abstract class DecoderBase
 {

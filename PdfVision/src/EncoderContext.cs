@@ -1,9 +1,9 @@
 using System;
 
 /// <summary>
-/// The state that CompressionDriver reads and sets while it takes an image in: the image size,
-/// the tiles and those of the current scan, and the coefficient range that picks the block size
-/// and its order. Only that fragment uses it, and no job reaches it. The host that reads the
+/// The state that CompressionDriver reads and sets while it takes an image in: the image size, the
+/// tiles and those of the current scan, and the coefficient range that picks the block size and its
+/// order. Only that fragment uses it, and no public method reaches it. The host that reads the
 /// markers, the coefficients and the entropy-coded data, and reports errors, is not part of these
 /// sources.
 /// </summary>

@@ -4,7 +4,7 @@ using System;
 /// The zlib stream state that Inflater and InflaterReader work on: the input and output buffers
 /// with their indexes, counts and totals, the last message and the running checksum. The
 /// zlib stream driver (init, inflate and deflate calls) is not part of these sources, so its
-/// methods throw. No job reaches them.
+/// methods throw. No public method reaches them.
 /// </summary>
 internal sealed class InflaterState
 {

@@ -2,9 +2,9 @@ using System;
 
 /// <summary>
 /// The parts that ZlibInflater, HuffmanTree and DeflateCompressor are built on. Only these
-/// fragments use them, and no job reaches them. Adler32 is computed for real; the bit input, the
-/// output window, the dynamic table reader, the stream source and the Huffman block writer are
-/// zlib internals that are not part of these sources, so they throw.
+/// fragments use them, and no public method reaches them. Adler32 is computed for real; the bit
+/// input, the output window, the dynamic table reader, the stream source and the Huffman block
+/// writer are zlib internals that are not part of these sources, so they throw.
 /// </summary>
 internal static class ZlibConstants
 {
