@@ -434,7 +434,8 @@ internal sealed class CompressionDriver
                 tile.McuHeight = tile.GetVerticalFactor();
                 tile.McuBlocks = tile.McuWidth * tile.McuHeight;
                 tile.McuSampleWidth = tile.McuWidth * tile.HorizontalBlockSize;
-                // Same rule as for LastRowHeight: with McuWidth 2, btr 8 gives 2 and btr 9 gives 1.
+                // Same rule as for LastRowHeight: with McuWidth 2, a width in blocks of 8 gives 2 and 9
+                // gives 1.
                 int mod = tile.GetWidthInBlocks() % tile.McuWidth;
                 if (mod == 0)
                     mod = tile.McuWidth;

@@ -137,7 +137,7 @@ internal sealed class Tile
 }
 
 /// <summary>
-/// A table of 64 two-byte values, with the flag that ul() reads and ul(value) sets.
+/// A table of 64 two-byte values, with the flag that GetFlag() reads and SetFlag(value) sets.
 /// </summary>
 internal sealed class CodeTable
 {
